@@ -1,0 +1,18 @@
+using UnityEngine;
+using System.Collections;
+
+internal class ActivateAfterXSeconds : MonoBehaviour {
+    [SerializeField] private GameObject activateThis;
+    [SerializeField] private float afterXSeconds;
+ 
+    void Start () {
+        StartCoroutine(Example());
+    }
+ 
+    IEnumerator Example()
+    {
+        // Counted from Start in scaled time; the target must be assigned in the Inspector.
+        yield return new WaitForSeconds(afterXSeconds);
+        activateThis.SetActive(true);
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class ActivateOnPlayerCollision : MonoBehaviour {
+	public GameObject activateThis;
+
+	[Header("-------------------- PLAY ANIMATION ON TRIGGER?", order = 1)]
+	public bool playAnimationOnTrigger;
+	public Animator animatorToPlayOnTrigger;
+	public string animationStateToPlayOnTrigger;
+
+	[Header("-------------------- DESTROY GAMEOBJECT WHEN COMPLETE?", order = 1)]
+	public bool destroyWhenComplete;
+
+	[Header("-------------------- ACTIVE GAMEOBJECT?", order = 1)]
+	public bool activeGameobjectOnTrigger = true;
+	
+    /// <summary>
+    /// Needs a trigger collider and a Rigidbody on one side; only objects tagged Player react.
+    /// </summary>
+    void OnTriggerEnter(Collider other) {
+		
+        if (other.tag == "Player")
+		{
+			
+			//Enable/Disable Object – Enable/Disable an object in the scene.
+			if(activeGameobjectOnTrigger)
+			{
+				activateThis.SetActive(true);
+			}
+			
+			//Set State of Animator - Start an animation running on a game object.
+			if (playAnimationOnTrigger)
+			{
+				// Sets an animator bool parameter with this name, not a state.
+				animatorToPlayOnTrigger.SetBool(animationStateToPlayOnTrigger, true);
+			}
+		
+			//Destroy Gameobject - Destroy an object in the scene
+			if (destroyWhenComplete)
+			{
+				// Destroy takes effect at the end of the frame, after the steps above.
+				Destroy(gameObject);
+			}			
+			
+		}
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using System.Collections;
+
+public class DeActivateAfterXSeconds : MonoBehaviour {
+	public GameObject deactivateThis;
+	[SerializeField] public float afterXSeconds;
+ 
+	void Start () {
+		StartCoroutine(Example());
+	}
+ 
+	IEnumerator Example()
+	{
+		// WaitForSeconds uses scaled time, so a time scale of 0 holds the deactivation back.
+		yield return new WaitForSeconds(afterXSeconds);
+		deactivateThis.SetActive(false);
+	}
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class SavePlayerPrefs : MonoBehaviour {
+	public static int currentHighestlevel;
+	private int currentDifficulty;
+	private int currentPlayerSelected;
+
+	void Start () {
+		currentHighestlevel = PlayerPrefs.GetInt("highestLevel");
+		print("currentHighestlevel=" + currentHighestlevel);
+
+		currentDifficulty = PlayerPrefs.GetInt("difficulty");
+		// 0 means the key is unset, so difficulty defaults to 2; this default is not written back.
+		if (currentDifficulty == 0){
+			currentDifficulty = 2;
+		}
+		print ("currentDifficulty=" + currentDifficulty);
+
+		currentPlayerSelected = PlayerPrefs.GetInt("playerSelected");
+		// When nothing is selected, player 0 is marked unlocked and the selection of 0 is saved.
+		if (currentPlayerSelected == 0)
+		{
+			Debug.Log ("currentPlayerSelected=" + currentPlayerSelected);
+			//Set the Player Prefs if Player 0 isn't Unlocked
+			int player0Unlocked0 = PlayerPrefs.GetInt("player0Unlocked");
+			if (player0Unlocked0 == 0)
+			{
+				PlayerPrefs.SetInt("player0Unlocked", 1);
+				PlayerPrefs.Save();	
+			}
+			Save ();
+		}	
+	}
+		
+	void Save(){
+		PlayerPrefs.SetInt("playerSelected", currentPlayerSelected);
+		PlayerPrefs.Save();
+	}
+}
