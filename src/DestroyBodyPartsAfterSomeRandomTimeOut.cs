@@ -6,8 +6,8 @@ public class DestroyBodyPartsAfterSomeRandomTimeOut : MonoBehaviour {
 	private float DestroyInSeconds;
 	
 	void Start () {
-		// Each part lasts a random 0 to 5 s, so parts vanish at staggered times.
-		DestroyInSeconds = Random.Range (0.0f, 5.0f);
+		// Each part lasts a random time between the range fields, so parts vanish at staggered times.
+		DestroyInSeconds = Random.Range (DestroyInSecondsRangeLow, DestroyInSecondsRangeHigh);
 		Destroy (gameObject, DestroyInSeconds);
 	}
 }

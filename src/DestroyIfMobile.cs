@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class DestroyIfMobile : MonoBehaviour {
 	void Start () {
-		 
+		if (Application.isMobilePlatform) {
+			Destroy(gameObject);
+		}
 	}
 }

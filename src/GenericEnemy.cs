@@ -1412,8 +1412,9 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 				PlayTouchDamageAnimation();
 			}else if(collisionInfo.gameObject.CompareTag("ArmorShard") && damageInflictedOnTouch > 0)
 			{
-				// Contact that stays with an armor shard only logs and deals no damage.
-				Debug.Log("Damage Enemy Touched Sidekick!!!");
+				collisionInfo.gameObject.GetComponent<ArmorShardDamager>().TakeDamage( transform.position, collisionInfo.relativeVelocity, damageInflictedOnTouch, "Nobody", 0 );
+				
+				PlayTouchDamageAnimation();
 			}
 			
 			secondsSinceLastDamage = 0f;

@@ -57,6 +57,7 @@ public class HideShowPlayerWeapons : MonoBehaviour
         }
 
         // Show selected weapon
+        lastWeaponType = Player.currentWeaponType;
         switch (Player.currentWeaponType)
         {
             case WeaponType.Gun:

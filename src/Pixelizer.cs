@@ -17,6 +17,11 @@ public class Pixelizer : MonoBehaviour {
 	[HideInInspector, SerializeField] protected Camera m_remoteCamera;
 	[HideInInspector, SerializeField] protected GameObject m_remotePlane;
 	
+	void OnDestroy ()
+	{
+		Clear();
+	}
+
 	/// <summary>
 	/// The material is reached through the plane's renderer, so it must be destroyed before the
 	/// plane. DestroyImmediate also works outside play mode.

@@ -619,9 +619,10 @@ public class Player : MonoBehaviour, Damageable {
 			// AddScreenShakeOverTime.
 			CameraController.AddScreenShakeOverTime(0.5f, 1f);
 			foreach(SpriteRenderer spriteRenderer in GetComponentsInChildren<SpriteRenderer>()){
-				// Every child sprite without a Shadow component is detached and becomes a loose
-				// physics body on the "Brass" layer, spinning only around z.
-				if(!(bool)spriteRenderer.GetComponent<Shadow>()){
+				// Every child sprite without a Shadow component, except the parts tagged
+				// DestroyThisBodyPartOnDeath, is detached and becomes a loose physics body on the
+				// "Brass" layer, spinning only around z.
+				if(!(bool)spriteRenderer.GetComponent<Shadow>() && !spriteRenderer.gameObject.CompareTag("DestroyThisBodyPartOnDeath")){
 					spriteRenderer.transform.parent = null;
 					spriteRenderer.gameObject.AddComponent(typeof(SphereCollider));
 					Rigidbody rb = (Rigidbody)spriteRenderer.gameObject.AddComponent(typeof(Rigidbody));	
@@ -1135,7 +1136,7 @@ private void FixedUpdate()
 				LevelControl.IncrementPlayerBulletsFiredTotal();				
                 break;			
             // Super shotgun: one centre pellet here plus four side pellets after the switch make
-            // five, matching the five counted. The side pellets use shotgunBulletPrefab.
+            // five, matching the five counted. The side pellets use superShotgunBulletPrefab too.
             case WeaponType.SuperShotgun:
 				//play super shotgun sfx
 				superShotgunFireSFX.Play();
@@ -1256,20 +1257,20 @@ private void FixedUpdate()
         if (currentWeaponType == WeaponType.SuperShotgun) {
 
 				//using poolmanager
-				Transform shotgunBulletX = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
+				Transform shotgunBulletX = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
 				// The super shotgun adds pellets from all four side points.
 				Transform shotgunCloneX = PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 
 				//using poolmanager
-				Transform shotgunBulletX2 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
+				Transform shotgunBulletX2 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
 				Transform shotgunCloneX2 = PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX2, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 
 				//using poolmanager
-				Transform shotgunBulletX3 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
+				Transform shotgunBulletX3 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
 				Transform shotgunCloneX3 = PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX3, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 
 				//using poolmanager
-				Transform shotgunBulletX4 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
+				Transform shotgunBulletX4 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
 				Transform shotgunCloneX4 = PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX4, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
         }     
 

@@ -55,8 +55,11 @@ public sealed class PowerUpRapidFire : PowerUp
 
     private bool OnPlayerCollect(GameObject actor)
     {
-        // There is no check for an active effect, so a second pickup overwrites the multiplier and
-        // length with this pickup's values.
+        if (Player.rapidFireEnabled)
+        {
+            return false;
+        }
+
         Player.rapidFireEnabled = true;
         
         Player.adjustableFireRate = FireRateMultiplier;

@@ -9,7 +9,7 @@ public class ResetTheThings : MonoBehaviour {
 		Player.changeWeaponEnabled = false;
 		
 		Player.lengthOfRapidFireInSeconds = 0;
-		Player.rapidSpeedEnabled = false;
+		Player.rapidFireEnabled = false;
 		
 		Player.lengthOfInvincibilityInSeconds = 0;
 		Player.invincibilityEnabled = false;

@@ -10,9 +10,11 @@ public class SavePlayerPrefs : MonoBehaviour {
 		print("currentHighestlevel=" + currentHighestlevel);
 
 		currentDifficulty = PlayerPrefs.GetInt("difficulty");
-		// 0 means the key is unset, so difficulty defaults to 2; this default is not written back.
+		// 0 means the key is unset, so difficulty defaults to 2, and the default is saved.
 		if (currentDifficulty == 0){
 			currentDifficulty = 2;
+			PlayerPrefs.SetInt("difficulty", currentDifficulty);
+			PlayerPrefs.Save();
 		}
 		print ("currentDifficulty=" + currentDifficulty);
 

@@ -1009,18 +1009,17 @@ public class Sidekick : MonoBehaviour ,Damageable {
 		private void XPLossOnDeath(){
 		
 		if (currentDifficulty == 4){
-			// The loss amount is passed to IncrementXPTotal unchanged, through the same call as
-			// the rescue reward.
-			LevelControl.IncrementXPTotal(XpLossDeadSidekickImpossible);
+			// The loss amount is taken away through the same call as the rescue reward.
+			LevelControl.IncrementXPTotal(-XpLossDeadSidekickImpossible);
 			XpAmountOnDeath = XpLossDeadSidekickImpossible;
 		}else if (currentDifficulty == 3){
-			LevelControl.IncrementXPTotal(XpLossDeadSidekickHard);
+			LevelControl.IncrementXPTotal(-XpLossDeadSidekickHard);
 			XpAmountOnDeath = XpLossDeadSidekickHard;
 		}else if (currentDifficulty == 1){
-			LevelControl.IncrementXPTotal(XpLossDeadSidekickEasy);
+			LevelControl.IncrementXPTotal(-XpLossDeadSidekickEasy);
 			XpAmountOnDeath = XpLossDeadSidekickEasy;
 		}else{
-			LevelControl.IncrementXPTotal(XpLossDeadSidekickMedium);
+			LevelControl.IncrementXPTotal(-XpLossDeadSidekickMedium);
 			XpAmountOnDeath = XpLossDeadSidekickMedium;
 
 		}

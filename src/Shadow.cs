@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Marks shadow sprites, which stay with the body when it breaks apart.
+public class Shadow : MonoBehaviour {
+}

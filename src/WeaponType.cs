@@ -1,0 +1,12 @@
+public enum WeaponType {
+	Gun,
+	MachineGun,
+	Shotgun,
+	SuperShotgun,
+	RocketLauncher,
+	Flamethrower,
+	Grenade,
+	Lightning,
+	Knife,
+	Chainsaw
+}
