@@ -20,21 +20,13 @@ public static class Level
 
 	public static void KickAssLevels()
 	{
-		GameObject camera = Make("Main Camera", new Vector3(0f, 0f, -10f), typeof(Camera), typeof(CameraMovement), typeof(PixelCamera));
-		camera.tag = "MainCamera";
-		Add<CameraController>(camera, "cam", camera.GetComponent<Camera>(), "followPlayer", true);
+		MainCamera();
 		Make("LevelControl", Vector3.zero, typeof(LevelControl));
-		GameObject hud = Make("HUD", Vector3.zero);
-		Add<HUD>(hud, "playerNameText", Make("Name", Vector3.zero, hud.transform, typeof(TextMesh)).GetComponent<TextMesh>(),
-			"playerRankText", Make("Rank", Vector3.zero, hud.transform, typeof(TextMesh)).GetComponent<TextMesh>());
+		Hud();
 		Bullet[] bullets = Bullets("Player");
-		Transform[] held = new Transform[8];
-		for (int i = 0; i < held.Length; i++) held[i] = bullets[i].transform;
-		Add<SpawnPool>(Make("Projectiles", Vector3.zero), "poolName", "Projectiles", "heldPrefabs", held);
+		Pool(bullets);
 		Grid(-20, -20, 40, 40);
-
-		GameObject spawn = Make("Player Spawn", Vector3.zero, typeof(SpriteRenderer));
-		Add<SpawnPlayerOnStartLevel>(spawn, "playerPrefabs", new[] { Player(bullets).transform }, "playerNames", new[] { "Anarchist" });
+		PlayerSpawn(bullets);
 
 		Add<GenericEnemy>(Body("Enemy", "Enemy", new Vector3(3f, 6f, 0f)),
 			"isEnemyStationary", true, "bloodPrefab", Prop("Blood"), "deathPrefab", Prop("Explosion"), "gibletsPrefab", Prop("Giblets"),
@@ -47,6 +39,36 @@ public static class Level
 		Add<PrefabSpawner>(Make("Crate Spawner", new Vector3(-4f, -3f, 0f)),
 			"delayUntilSpawnerBecomesActiveInSeconds", 1f, "maximumSpawnCount", 1,
 			"prefab", Prefab(Add<Sandbag>(Body("Crate", "Prop", Vector3.zero), "bloodPrefab", Prop("Dust"), "deathPrefab", Prop("Explosion")).gameObject).transform);
+	}
+
+	/// <summary>The main camera: CameraController, CameraMovement and PixelCamera.</summary>
+	public static GameObject MainCamera()
+	{
+		GameObject camera = Make("Main Camera", new Vector3(0f, 0f, -10f), typeof(Camera), typeof(CameraMovement), typeof(PixelCamera));
+		camera.tag = "MainCamera";
+		Add<CameraController>(camera, "cam", camera.GetComponent<Camera>(), "followPlayer", true);
+		return camera;
+	}
+
+	public static HUD Hud()
+	{
+		GameObject hud = Make("HUD", Vector3.zero);
+		return Add<HUD>(hud, "playerNameText", Make("Name", Vector3.zero, hud.transform, typeof(TextMesh)).GetComponent<TextMesh>(),
+			"playerRankText", Make("Rank", Vector3.zero, hud.transform, typeof(TextMesh)).GetComponent<TextMesh>());
+	}
+
+	/// <summary>The "Projectiles" pool holding the pooled bullets (all but knife and chainsaw).</summary>
+	public static SpawnPool Pool(Bullet[] bullets)
+	{
+		Transform[] held = new Transform[8];
+		for (int i = 0; i < held.Length; i++) held[i] = bullets[i].transform;
+		return Add<SpawnPool>(Make("Projectiles", Vector3.zero), "poolName", "Projectiles", "heldPrefabs", held);
+	}
+
+	public static SpawnPlayerOnStartLevel PlayerSpawn(Bullet[] bullets)
+	{
+		GameObject spawn = Make("Player Spawn", Vector3.zero, typeof(SpriteRenderer));
+		return Add<SpawnPlayerOnStartLevel>(spawn, "playerPrefabs", new[] { Player(bullets).transform }, "playerNames", new[] { "Anarchist" });
 	}
 
 	public static GameObject Make(string name, Vector3 position, params Type[] components)
