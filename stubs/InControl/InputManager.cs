@@ -8,7 +8,6 @@ namespace InControl
 	{
 		internal float value;
 
-		public float Value { get { return value; } }
 		public bool IsPressed { get { return value > 0f; } }
 
 		public static implicit operator bool(InputControl control) { return control.IsPressed; }

@@ -16,8 +16,6 @@ namespace PathologicalGames
 
 		public SpawnPool this[string poolName] { get { return pools[poolName]; } }
 
-		public bool ContainsKey(string poolName) { return pools.ContainsKey(poolName); }
-
 		internal void Add(SpawnPool pool) { pools[pool.poolName] = pool; }
 
 		internal void Remove(SpawnPool pool)
@@ -33,8 +31,6 @@ namespace PathologicalGames
 		readonly Dictionary<string, Transform> prefabs = new Dictionary<string, Transform>();
 
 		public Transform this[string prefabName] { get { return prefabs[prefabName]; } }
-
-		public bool ContainsKey(string prefabName) { return prefabs.ContainsKey(prefabName); }
 
 		internal void Add(Transform prefab) { prefabs[prefab.name] = prefab; }
 	}

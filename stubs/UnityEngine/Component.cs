@@ -27,14 +27,8 @@ namespace UnityEngine
 		public bool CompareTag(string tag) { return gameObjectRef.CompareTag(tag); }
 
 		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -63,13 +57,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine); }
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null) routine.done = true;
-		}
-
-		public void StopAllCoroutines() { World.StopCoroutines(this); }
-
 		public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -77,9 +64,7 @@ namespace UnityEngine
 			World.AddInvoke(this, methodName, time, repeatRate);
 		}
 
-		public void CancelInvoke() { World.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return World.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

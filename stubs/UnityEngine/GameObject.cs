@@ -13,8 +13,6 @@ namespace UnityEngine
 		[NonSerialized] string tagName = "Untagged";
 		[NonSerialized] int layerIndex;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -161,8 +159,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

@@ -103,8 +103,6 @@ namespace UnityEngine
 
 		public static int Emitted(ParticleSystem particleSystem) { return particleSystem.emitted; }
 
-		public static string LastCrossFade(Animation animation) { return animation.lastCrossFade; }
-
 		public static IReadOnlyList<AudioClip> ClipsPlayedAtPoint { get { return AudioSource.playedAtPoint; } }
 
 		public static bool FullScreen { get { return Screen.fullScreenValue; } }

@@ -44,16 +44,6 @@ namespace UnityEngine
 			return (T)World.Clone(original, position, rotation, null);
 		}
 
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)World.Clone(original, position, rotation, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)World.Clone(original, null, null, parent);
-		}
-
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
 		public static void Destroy(Object obj, float t)

@@ -77,7 +77,6 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0,
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,
 		FreezeRotationZ = 64
@@ -92,12 +91,6 @@ namespace UnityEngine
 
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
-
-		public float mass
-		{
-			get { return m_Mass; }
-			set { m_Mass = value; }
-		}
 
 		public float drag
 		{

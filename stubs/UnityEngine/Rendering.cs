@@ -50,12 +50,6 @@ namespace UnityEngine
 	{
 		[SerializeField] Vector3[] m_Positions = new Vector3[2];
 
-		public int positionCount
-		{
-			get { return m_Positions.Length; }
-			set { Array.Resize(ref m_Positions, value); }
-		}
-
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
 
 		public Vector3 GetPosition(int index) { return m_Positions[index]; }

@@ -31,12 +31,6 @@ namespace UnityEngine
 			set { localScaleValue = value; }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotationValue.eulerAngles; }
-			set { localRotationValue = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return parentRef == null ? localScaleValue : Vector3.Scale(parentRef.lossyScale, localScaleValue); }
@@ -83,8 +77,6 @@ namespace UnityEngine
 			get { return parentRef; }
 			set { SetParent(value, true); }
 		}
-
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
@@ -144,11 +136,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray()) child.SetParent(null, true);
-		}
-
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void LookAt(Transform target)
@@ -163,9 +150,5 @@ namespace UnityEngine
 		}
 
 		public void Rotate(Vector3 eulers) { localRotationValue = localRotationValue * Quaternion.Euler(eulers); }
-
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
-
-		public void Translate(Vector3 translation) { position += rotation * translation; }
 	}
 }

@@ -415,13 +415,8 @@ namespace UnityEngine
 		{
 			foreach (Invocation i in invokes)
 			{
-				if (i.owner == (object)owner && (method == null || i.method == method)) i.cancelled = true;
+				if (i.owner == (object)owner && i.method == method) i.cancelled = true;
 			}
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(i => !i.cancelled && i.owner == (object)owner && i.method == method);
 		}
 		#endregion
 
