@@ -36,12 +36,12 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)World.Clone(original, null, null, null);
+			return (T)World.Clone(original, null, null);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return (T)World.Clone(original, position, rotation, null);
+			return (T)World.Clone(original, position, rotation);
 		}
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }

@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal static int frame;
 		internal static readonly List<Exception> exceptions = new List<Exception>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static string activeScene = "";
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -168,7 +167,9 @@ namespace UnityEngine
 		#endregion
 
 		#region instantiate
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		/// <summary>Clones the hierarchy and copies the serialized fields (public or [SerializeField]) as Unity does,
+		/// pointing references into the original hierarchy at their copies.</summary>
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -181,10 +182,8 @@ namespace UnityEngine
 			foreach (KeyValuePair<Component, Component> pair in pairs) CopyFields(pair.Key, pair.Value, map);
 
 			Transform root = copy.transform;
-			root.SetParent(parent, false);
 			root.position = position ?? source.transform.position;
 			root.rotation = rotation ?? source.transform.rotation;
-			if (parent == null) root.localScaleValue = source.transform.localScaleValue;
 
 			Enter(copy);
 			if (copy.activeInHierarchy) ActiveChanged(copy, true);
@@ -633,7 +632,6 @@ namespace UnityEngine
 			{
 				if (!go.destroyed && go.transform.parentRef == null && !go.keptOnLoad) DestroyNow(go);
 			}
-			activeScene = name;
 			Build(build);
 		}
 
@@ -653,7 +651,6 @@ namespace UnityEngine
 			scenes.Clear();
 			exceptions.Clear();
 			pendingScene = null;
-			activeScene = "";
 			building = 0;
 			time = 0;
 			frame = 0;
