@@ -94,16 +94,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> found = new List<T>();
-			foreach (Component c in components)
-			{
-				if (!c.destroyed && c is T t) found.Add(t);
-			}
-			return found.ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			T[] all = GetComponentsInChildren<T>();
@@ -127,19 +117,6 @@ namespace UnityEngine
 				if (!c.destroyed && c is T match) found.Add(match);
 			}
 			foreach (Transform child in t.children.ToArray()) Collect(child, includeInactive, found);
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
-		public void SendMessage(string methodName, object value)
-		{
-			foreach (Component c in components.ToArray())
-			{
-				if (c is MonoBehaviour b && !b.destroyed)
-				{
-					World.Send(b, methodName, value == null ? new object[0] : new[] { value });
-				}
-			}
 		}
 
 		public static GameObject Find(string name)
