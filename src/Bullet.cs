@@ -2,14 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// The projectile of every weapon: it flies along its up and hurts the first Damageable it
-/// touches that is not on the side of whoever fired it, then it is gone.
+/// touches that is not on the side of whoever fired it, then it is gone. The player and the
+/// sidekicks are one side, the enemies the other.
 /// </summary>
 public class Bullet : MonoBehaviour {
 
 	[SerializeField] protected float speed = 20f;
 	[SerializeField] protected int damageInflicted = 1;
 	/// <summary>
-	/// "Player", "Sidekick" or "Enemy"; objects with this tag are not hit.
+	/// "Player", "Sidekick" or "Enemy"; objects tagged as that side are not hit.
 	/// </summary>
 	[SerializeField] protected string whoDidTheDamage = "Player";
 	/// <summary>
@@ -23,7 +24,8 @@ public class Bullet : MonoBehaviour {
 
 	private void OnTriggerEnter(Collider other) {
 		Damageable damageable = other.GetComponent<Damageable>();
-		if (damageable == null || other.CompareTag(whoDidTheDamage)) {
+		bool sameSide = whoDidTheDamage == "Enemy" ? other.CompareTag("Enemy") : other.CompareTag("Player") || other.CompareTag("Sidekick");
+		if (damageable == null || sameSide) {
 			return;
 		}
 		int damage = damageInflicted;

@@ -49,6 +49,25 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void J10_SightEndsAtTheVisionLimitAndAtCollidersBetween()
+	{
+		Scene(new Vector3(12f, 0f, 0f));
+		Host.Build(() => Level.Make("Wall", new Vector3(12f, 4f, 0f), typeof(SphereCollider)));
+		GenericEnemy far = Enemy(Vector3.zero, "isEnemyAggressive", true);
+		GenericEnemy hidden = Enemy(new Vector3(12f, 8f, 0f), "isEnemyAggressive", true);
+		Host.Seconds(1f);
+		Assert.Equal(Vector3.zero, far.transform.position);
+		Assert.Equal(new Vector3(12f, 8f, 0f), hidden.transform.position);
+		Assert.Empty(Host.All<Bullet>());
+		far.AlarmMe();
+		Host.Set(hidden, "seeThroughObjects", true);
+		Host.Seconds(1f);
+		Assert.NotEqual(Vector3.zero, far.transform.position);
+		Assert.NotEqual(new Vector3(12f, 8f, 0f), hidden.transform.position);
+		Assert.NotEmpty(Host.All<Bullet>());
+	}
+
+	[Fact]
 	public void J10_WithoutAPlayerTheEnemyWaits()
 	{
 		GenericEnemy e = Enemy(Vector3.zero, "minMoveSpeed", 9f, "maxMoveSpeed", 9f);
@@ -89,7 +108,7 @@ public class EnemyTests : GameTest
 	public void J10_MultishotFansBulletsFromTheMuzzle()
 	{
 		Scene(new Vector3(0f, 30f, 0f));
-		GenericEnemy e = Enemy(Vector3.zero, "isEnemyStationary", true, "bulletsToShoot", 3, "multiShotRadius", 90f, "multiShotDelay", 0.1f,
+		GenericEnemy e = Enemy(Vector3.zero, "isEnemyStationary", true, "maxDisatanceEnemyCanSeePlayer", 40f, "bulletsToShoot", 3, "multiShotRadius", 90f, "multiShotDelay", 0.1f,
 			"speakSFX", new[] { new AudioClip() }, "delayInSecondsBetweenShots", 5f);
 		Host.Seconds(0.7f);
 		Assert.Equal(new[] { 30.0, 60, 90 }, Host.All<Bullet>().Select(b => System.Math.Round(Quaternion.Angle(e.transform.rotation, b.transform.rotation))));
@@ -103,7 +122,7 @@ public class EnemyTests : GameTest
 	{
 		Scene(new Vector3(0f, 30f, 0f));
 		Bullet[] bullets = Level.Bullets("Enemy");
-		GenericEnemy e = Enemy(Vector3.zero, "isEnemyStationary", true, "enemyFiresPlayerWeapon", true, "weaponType", weapon, "isBulletPrefabsPooled", pooled,
+		GenericEnemy e = Enemy(Vector3.zero, "isEnemyStationary", true, "maxDisatanceEnemyCanSeePlayer", 40f, "seeThroughObjects", true, "enemyFiresPlayerWeapon", true, "weaponType", weapon, "isBulletPrefabsPooled", pooled,
 			"delayInSecondsBetweenShots", 50f, "shotgunFireRate", 0.2f, "knifeFireRate", 0.2f,
 			"shotgunBulletPrefab", bullets[2], "knifeBulletPrefab", bullets[8]);
 		AudioSource sound = e.gameObject.AddComponent<AudioSource>();
@@ -277,7 +296,7 @@ public class EnemyTests : GameTest
 		Player p = Scene(new Vector3(5.5f, -5.5f, 0f));
 		TileSystem.TileGrid grid = Host.All<TileSystem.TileGrid>()[0];
 		for (int row = 0; row < 25; row++) grid.GetTile(row, 20).solid = true;
-		GenericEnemy e = Enemy(new Vector3(-5.5f, -5.5f, 0f), "isEnemyStationary", true, "shoots", false, "useJPS", true, "alwaysUseJPS", true);
+		GenericEnemy e = Enemy(new Vector3(-5.5f, -5.5f, 0f), "isEnemyStationary", true, "shoots", false, "maxDisatanceEnemyCanSeePlayer", 20f, "useJPS", true, "alwaysUseJPS", true);
 		List<Vector3> path = new List<Vector3>();
 		Assert.True(Pathfinder.FindPath(e.transform.position, p.transform.position, path));
 		Assert.All(path, point => Assert.True(Pathfinder.IsPointPassable(point)));

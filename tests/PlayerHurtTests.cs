@@ -43,6 +43,19 @@ public class PlayerHurtTests : GameTest
 	}
 
 	[Fact]
+	public void J04_BulletsPassTheirOwnSide()
+	{
+		GenericEnemy enemy = null;
+		Scene(() => Host.Set(enemy = Enemy(new Vector3(0f, 3f, 0f)), "shoots", false));
+		int hp = P.HP, enemyHP = Host.Get<int>(enemy, "_hp");
+		Object.Instantiate(Level.Bullets("Sidekick")[0], new Vector3(0f, -1.5f, 0f), Quaternion.identity);
+		Object.Instantiate(Level.Bullets("Enemy")[0], new Vector3(0f, 6f, 0f), Quaternion.Euler(0f, 0f, 180f));
+		Host.Seconds(0.5f);
+		Assert.Equal(hp - 1, P.HP);
+		Assert.Equal(enemyHP - 1, Host.Get<int>(enemy, "_hp"));
+	}
+
+	[Fact]
 	public void J05_PlayerHurtThenKilledOnce()
 	{
 		PlayerPrefs.SetInt("player0Skill2", 3);

@@ -10,31 +10,28 @@ public class SpawnEffectTests : GameTest
 	[Fact]
 	public void J26_ShurikenRingOfFiveAroundThePlayerHurtsEnemies()
 	{
-		Vector3 at = new Vector3(2f, 1f, 0f);
-		GameObject player = null, ring = null;
+		GameObject ring = Level.Prefab(Level.Make("Ring", Vector3.zero, typeof(Rigidbody), typeof(SphereCollider)));
+		Level.Add<Shurikens>(ring, "centerPoint", Level.Make("Center", Vector3.zero, ring.transform).transform, "shurikenPrefab", Level.Prop("Star").transform, "damageInflicted", 2);
+		ring.layer = 9;
+		Physics.IgnoreLayerCollision(9, 10);
 		GenericEnemy enemy = null;
-		Host.Build(() =>
-		{
-			player = Level.Make("Player", at);
-			player.tag = "Player";
-			ring = Level.Make("Ring", at, typeof(Rigidbody), typeof(SphereCollider));
-			Level.Add<Shurikens>(ring, "centerPoint", Level.Make("Center", Vector3.zero, ring.transform).transform, "shurikenPrefab", Level.Prop("Star").transform, "damageInflicted", 2);
-			enemy = Level.Add<GenericEnemy>(Level.Body("Enemy", "Enemy", at + Vector3.right * 0.5f), "isEnemyStationary", true, "startingHP", 5,
-				"bloodPrefab", Level.Prop("Blood"), "deathPrefab", Level.Prop("Explosion"));
-		});
-		Host.Frame();
-		Assert.Equal(3, Host.Get<int>(enemy, "_hp"));
+		PlayerHurtTests.Scene(() => enemy = Level.Add<GenericEnemy>(Level.Body("Enemy", "Enemy", new Vector3(0.5f, 0f, 0f)), "isEnemyStationary", true, "shoots", false, "startingHP", 5,
+			"bloodPrefab", Level.Prop("Blood"), "deathPrefab", Level.Prop("Explosion")));
+		Player player = PlayerHurtTests.P;
+		player.gameObject.layer = 10;
+		Host.Build(() => Level.PowerUp<PowerUpShuriken>(Vector3.zero, "_damagerPrefab", ring));
 		Host.Seconds(0.3f);
+		Assert.Equal(3, Host.Get<int>(enemy, "_hp"));
 		List<GameObject> stars = Clones("Star");
 		Assert.Equal(5, stars.Count);
 		for (int i = 0; i < 5; i++)
 		{
-			Assert.Equal(at, stars[i].transform.position);
+			Assert.True((Vector2)stars[i].transform.position == Vector2.zero);
 			Assert.Equal(0f, Quaternion.Angle(Quaternion.Euler(0f, 0f, 72f * (i + 1)), stars[i].transform.rotation), 1);
 		}
 		player.transform.position = Vector3.left;
 		Host.Frame();
-		Assert.Equal(Vector3.left, ring.transform.position);
+		Assert.True((Vector2)Clones("Ring")[0].transform.position == new Vector2(-1f, 0f));
 	}
 
 	[Fact]

@@ -1,5 +1,7 @@
 // Stand-in for Unity's physics: colliders as circles on the x-y plane for the stand-in's contacts
-// (see World.Contacts); Rigidbody keeps its state; raycasts and overlap tests find nothing.
+// (see World.Contacts) and for raycasts (the nearest circle along the ray that doesn't hold its
+// origin, triggers included); a layer collision matrix for contacts; Rigidbody keeps its state;
+// the 2D overlap test finds nothing.
 using System;
 
 namespace UnityEngine
@@ -134,13 +136,48 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+		// Every layer but "Ignore Raycast".
+		const int DefaultRaycastLayers = ~(1 << 2);
+
+		internal static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
-			hitInfo = new RaycastHit();
-			return false;
+			ignoredLayers[layer1, layer2] = ignore;
+			ignoredLayers[layer2, layer1] = ignore;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+		{
+			return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+		{
+			RaycastHit hitInfo;
+			return Raycast(origin, direction, out hitInfo, maxDistance, layerMask);
+		}
+
+		static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			Vector3 along = direction.normalized;
+			float nearest = maxDistance;
+			foreach (Object o in World.LiveObjects<Collider>(false))
+			{
+				Collider c = (Collider)o;
+				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				// Solves |offset + along * t| = radius on the x-y plane for the first t.
+				float x = origin.x - c.transform.position.x, y = origin.y - c.transform.position.y, radius = c.WorldRadius;
+				float a = along.x * along.x + along.y * along.y, b = x * along.x + y * along.y, outside = x * x + y * y - radius * radius;
+				if (outside <= 0f || b >= 0f || b * b < a * outside) continue;
+				float t = (-b - (float)Math.Sqrt(b * b - a * outside)) / a;
+				if (t > nearest) continue;
+				nearest = t;
+				hitInfo.collider = c;
+			}
+			return hitInfo.collider != null;
+		}
 	}
 
 	public static class Physics2D

@@ -570,6 +570,7 @@ namespace UnityEngine
 					Collider a = colliders[i], b = colliders[j];
 					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 					if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
+					if (Physics.ignoredLayers[a.gameObject.layer, b.gameObject.layer]) continue;
 					if (!Overlap(a, b)) continue;
 					long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
 					bool trigger = a.isTrigger || b.isTrigger;
@@ -648,6 +649,7 @@ namespace UnityEngine
 			invokes.Clear();
 			coroutines.Clear();
 			contacts.Clear();
+			Array.Clear(Physics.ignoredLayers);
 			scenes.Clear();
 			exceptions.Clear();
 			pendingScene = null;
