@@ -163,10 +163,9 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			Vector3 along = direction.normalized;
 			float nearest = maxDistance;
-			foreach (Object o in World.LiveObjects<Collider>(false))
+			foreach (Collider c in World.EnabledColliders())
 			{
-				Collider c = (Collider)o;
-				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				// Solves |offset + along * t| = radius on the x-y plane for the first t.
 				float x = origin.x - c.transform.position.x, y = origin.y - c.transform.position.y, radius = c.WorldRadius;
 				float a = along.x * along.x + along.y * along.y, b = x * along.x + y * along.y, outside = x * x + y * y - radius * radius;

@@ -554,7 +554,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void Contacts()
+		internal static List<Collider> EnabledColliders()
 		{
 			List<Collider> colliders = new List<Collider>();
 			foreach (Object o in LiveObjects<Collider>(false))
@@ -562,6 +562,12 @@ namespace UnityEngine
 				Collider c = (Collider)o;
 				if (c.enabled) colliders.Add(c);
 			}
+			return colliders;
+		}
+
+		static void Contacts()
+		{
+			List<Collider> colliders = EnabledColliders();
 			Dictionary<long, Contact> now = new Dictionary<long, Contact>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
