@@ -30,8 +30,9 @@ public class AnarchyColorFadeTimeChange : MonoBehaviour {
         // t runs 0 to 1 to 0 over one back-and-forth cycle of length duration each way.
         float t = Mathf.PingPong(Time.time, duration) / duration;
         // Changed per frame, not per second. At 60 frames a second the default removes 0.006
-        // seconds each second, and it would take 10000 frames to go from 1 to 0.
-        duration = duration + timeChange;
+        // seconds each second, and it takes about 10000 frames to go from 1 down to one frame's
+        // length, where it stays.
+        duration = Mathf.Max(duration + timeChange, Time.deltaTime);
         if (isGameobjectUIImage == false)
         {
             _spriteRenderer.color = Color.Lerp(colorStart, colorEnd, t);

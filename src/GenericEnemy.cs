@@ -268,6 +268,11 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 
 	public void TakeDamage(Vector3 position, Vector3 velocity, int damageReceived, string whoDidTheDamage = "Nobody", int whatTypeOfBullet = 0)
 	{
+		// Already dead and waiting for the deferred Destroy: later hits in the same frame count
+		// nothing.
+		if(HP <= 0){
+			return;
+		}
 		
 		if(isBloodPrefabPooled){
 			// Effects spawn one unit along negative Z from the hit point. Pooled clones are not
@@ -873,10 +878,10 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 				{
 					if(enemyFiresPlayerWeapon){
 
-						// Flamethrower and grenade fire no animator trigger.
-						if(currentWeaponType == WeaponType.Knife){
+						// Flamethrower and grenade fire no animator trigger, nor does an enemy without an Animator.
+						if(_animator != null && currentWeaponType == WeaponType.Knife){
 							_animator.SetTrigger("FireKnife");
-						}else if(currentWeaponType != WeaponType.Flamethrower && currentWeaponType != WeaponType.Grenade){
+						}else if(_animator != null && currentWeaponType != WeaponType.Flamethrower && currentWeaponType != WeaponType.Grenade){
 							_animator.SetTrigger(AnimatorPropertyKeys.Fire);
 						}
 						
@@ -1363,7 +1368,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 	}
 
 	private void PlayTouchDamageAnimation(){
-		if(playFireAnimationOnTouch){
+		if(playFireAnimationOnTouch && _animator != null){
 			_animator.SetTrigger("FireKnife");
 		}
 	}

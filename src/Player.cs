@@ -469,11 +469,11 @@ public class Player : MonoBehaviour, Damageable {
 	/// <param name="velocity">Direction that damage was delivered in (and the strength of the impact).</param>
 	/// <param name="damageReceived">Amount of damage dealt to the player before the player's armor bonus is subtracted.</param>
 	public void TakeDamage(Vector3 position, Vector3 velocity, int damageReceived, string whoDidTheDamage = "Nobody", int whatTypeOfBullet = 0) {
-		//if invincibile-> don't do anything, otherwise...
-		if(!invincibilityEnabled && !LevelControl.isLevelComplete && !GameObject.FindWithTag("MainCamera").GetComponent<CameraMovement>().IsMoving) {
+		//if invincibile or already dead-> don't do anything, otherwise...
+		if(HP > 0 && !invincibilityEnabled && !LevelControl.isLevelComplete && !GameObject.FindWithTag("MainCamera").GetComponent<CameraMovement>().IsMoving) {
 			// Damage is attenuated by the player's skill two bonus
 			damageReceived -= playerSkill2TotalBonus;
-			// Hits are ignored while invincible, after the level is complete, or while the main
+			// Hits are ignored once dead, while invincible, after the level is complete, or while the main
 			// camera's CameraMovement reports moving. Otherwise the skill-two armour is subtracted
 			// first, e.g. 10 damage against armour 3 leaves 7. Damage of 0 or less after armour
 			// does nothing: no blood, no sound, no HP change.
@@ -1020,7 +1020,7 @@ private void FixedUpdate()
         InputDevice inputDevice = InputManager.ActiveDevice;
 
         // Are we using the mouse input?
-        if (Input.GetAxis("Mouse X") > 0.2f || Input.GetAxis("Mouse Y") > 0.2f)
+        if (Mathf.Abs(Input.GetAxis("Mouse X")) > 0.2f || Mathf.Abs(Input.GetAxis("Mouse Y")) > 0.2f)
         {
             _reticuleMode = ReticuleMode.MouseInput;
         } else if (inputDevice.RightStick.Value.magnitude > 0.2f)
@@ -1230,7 +1230,6 @@ private void FixedUpdate()
 				//randomize the lightning!
 				Quaternion randomLightningAngle = Quaternion.Euler( 0, 0, UnityEngine.Random.Range(-lightningArc,lightningArc) );
 				Quaternion newLightningRotation = bulletSpawnPoint.rotation * randomLightningAngle;				
-				Instantiate(lightningBulletPrefab, bulletSpawnPoint.position, newLightningRotation);
 
 				//using poolmanager
 				Transform lightningBullet = PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];

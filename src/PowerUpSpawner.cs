@@ -81,7 +81,7 @@ public class PowerUpSpawner : MonoBehaviour
 		
 		// When the area is occupied, this attempt is skipped rather than retried. The next try
 		// comes at the next interval.
-		if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << myPrefabs[flipCoin].gameObject.layer - 1) == null)
+		if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << myPrefabs[flipCoin].gameObject.layer) == null)
 		{
 			var newExplosionPrefab = Instantiate(myPrefabs[flipCoin],
 				                       transform.position, Quaternion.Euler(0f, 0f, Random.Range(0, 0)));

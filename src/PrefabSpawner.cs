@@ -69,7 +69,7 @@ public class PrefabSpawner : MonoBehaviour
 		}
 		
 		// Skipped while anything matching the mask lies within 0.5 units.
-		if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << prefab.gameObject.layer - 1) == null)
+		if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << prefab.gameObject.layer) == null)
 		{
 			var newExplosionPrefab = Instantiate(prefab,
 				                       transform.position, Quaternion.Euler(0f, 0f, Random.Range(0, 360)));

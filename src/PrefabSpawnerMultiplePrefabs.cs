@@ -82,6 +82,11 @@ class PrefabSpawnerMultiplePrefabs : MonoBehaviour
 	{
 		foreach (PrefabSpawnerMultiplePrefabs prefabSpawnerMultiplePrefabs in Register)
 		{
+			// A spawner still waiting for its alarm has no schedule to restart.
+			if (prefabSpawnerMultiplePrefabs.spawningHasBegun == false)
+			{
+				continue;
+			}
 			prefabSpawnerMultiplePrefabs.CancelInvoke("CheckSpawnPrefabs");
 			prefabSpawnerMultiplePrefabs.InvokeRepeating("CheckSpawnPrefabs", prefabSpawnerMultiplePrefabs.delayUntilSpawnerBecomesActiveInSeconds, prefabSpawnerMultiplePrefabs.spawnFrequencyInSeconds);
 		}
@@ -160,11 +165,10 @@ class PrefabSpawnerMultiplePrefabs : MonoBehaviour
 		
 
 			spawnFrequencyInSeconds = Random.Range(minSpawnFrequencyInSeconds, maxSpawnFrequencyInSeconds);
-			lengthOfSpawningInSeconds = Random.Range(minLengthOfSpawningInSeconds, maxLengthOfSpawningInSeconds);
 	
-			_activeInstances.RemoveAll(instance => instance == null);
+			_activeInstances.RemoveAll(instance => instance == null || !instance.gameObject.activeSelf);
 
-			// Cap on live instances. Pooled ones count until they compare equal to null.
+			// Cap on live instances. Pooled ones count until they are despawned.
 			if (_activeInstances.Count >= maximumSpawnCount)
 			{
 				return;

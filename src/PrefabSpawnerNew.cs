@@ -60,12 +60,15 @@ public class PrefabSpawnerNew : MonoBehaviour
 
     /// <summary>
     /// Reschedules every registered spawner with its current delay and interval, so it picks up the
-    /// interval last rolled in CheckSpawnPrefabs; the start delay is waited out again.
+    /// interval last rolled in CheckSpawnPrefabs; the start delay is waited out again. One still
+    /// waiting for its alarm is left to start on the alarm.
     /// </summary>
     public static void ResetSpawners()
     {
         foreach (var prefabSpawner in Register)
         {
+            if (prefabSpawner.spawningHasBegun == false)
+                continue;
             prefabSpawner.CancelInvoke("CheckSpawnPrefabs");
             prefabSpawner.InvokeRepeating("CheckSpawnPrefabs", prefabSpawner.delayUntilSpawnerBecomesActiveInSeconds, prefabSpawner.spawnFrequencyInSeconds);
         }
@@ -144,7 +147,6 @@ public class PrefabSpawnerNew : MonoBehaviour
         }
 
         spawnFrequencyInSeconds = Random.Range(minSpawnFrequencyInSeconds, maxSpawnFrequencyInSeconds);
-        lengthOfSpawningInSeconds = Random.Range(minLengthOfSpawningInSeconds, maxLengthOfSpawningInSeconds);
 
         _activeInstances.RemoveAll(instance => instance == null);
 
@@ -157,14 +159,14 @@ public class PrefabSpawnerNew : MonoBehaviour
         }
 
         // Example: a delay of 5 and a length of 10 block spawning once more than 15 counted
-        // seconds have passed. The length is rerolled every tick, so this cutoff moves.
+        // seconds have passed. The length is rolled once, in StartSpawning.
         if (secondsSinceSpawningBegan > lengthOfSpawningInSeconds + delayUntilSpawnerBecomesActiveInSeconds)
         {
             return;
         }
 
         // Spawns only when no collider in the mask lies within 0.5 units of the spawner.
-        if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << prefab.gameObject.layer -1) == null)
+        if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << prefab.gameObject.layer) == null)
         {
             // Integer Random.Range excludes its maximum, so the z angle is a whole number from 0
             // to 359.

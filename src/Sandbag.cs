@@ -203,7 +203,8 @@ public class Sandbag : MonoBehaviour, Damageable {
 		}
 
 		lastDamageVelocity = velocity;
-		if(!isIndestructible){
+		// A sandbag already at zero is dead and waiting for the deferred Destroy.
+		if(!isIndestructible && HP > 0){
 			// Example: HP 2 and damage 5 gives -3, which is stored as 0 and triggers Die. The
 			// setter clamps as well, so both guards give the same result.
 			int newHP = HP - damageReceived;
@@ -329,15 +330,15 @@ public class Sandbag : MonoBehaviour, Damageable {
 		if (dropItemOnDeath || dropRandomItemOnDeath) {
 
 			// The random list wins when both drop flags are set. The roll for it uses
-			// chanceToDropItemOnDeath and the isDropItemDeathPrefabPooled flag. An empty list
-			// makes the index lookup throw.
+			// chanceToDropRandomItemOnDeath and the isRandomDropItemsDeathPrefabPooled flag. An
+			// empty list makes the index lookup throw.
 			if (dropRandomItemOnDeath) {
 				// head is 1 to 100 inclusive. A chance of 25 drops on 25 of the 100 values, 0
 				// never drops, and 100 or more always drops.
 				int head = Random.Range (1, 101);
-				if (chanceToDropItemOnDeath >= head) {
+				if (chanceToDropRandomItemOnDeath >= head) {
 					
-					if (isDropItemDeathPrefabPooled) {
+					if (isRandomDropItemsDeathPrefabPooled) {
 						var clone = PoolManager.Pools["Projectiles"].Spawn(dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					}
 					else {

@@ -176,6 +176,8 @@ public class ShrapnelExplodeAfterSomeTime : MonoBehaviour
 		}
 			if (killGameObject)
 			{
+				// The shrapnel just spawned outlives this object.
+				_activeInstances.Clear();
 				Destroy(gameObject);
 			}
 

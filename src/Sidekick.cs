@@ -244,19 +244,11 @@ public class Sidekick : MonoBehaviour ,Damageable {
 
 	public static bool playerScaleEnabled = false;
 	public static float lengthOfPlayerScaleInSeconds;
-	/// <summary>
-	/// Static, unlike the other power-up counters, so every active Sidekick adds deltaTime to it
-	/// each frame. Example: two sidekicks make a 5 s scale effect end after about 2.5 s.
-	/// </summary>
-	public static float secondsSincePlayerScaleBegan = 0f;
+	private float secondsSincePlayerScaleBegan = 0f;
 
 	public static bool changeWeaponEnabled = false;
 	public static float lengthOfChangeWeaponInSeconds;
-	/// <summary>
-	/// Static and shared like secondsSincePlayerScaleBegan, so each active Sidekick advances it
-	/// every frame.
-	/// </summary>
-	public static float secondsSinceChangeWeaponBegan= 0f;
+	private float secondsSinceChangeWeaponBegan= 0f;
 
 
 	public static Transform Transform
@@ -275,8 +267,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 	
 	public void TakeDamage(Vector3 position, Vector3 velocity, int damageReceived, string whoDidTheDamage = "Nobody", int whatTypeOfBullet=0)
 	{
-		//if not invincible, and not level complete and not camera moving
-		if (!Player.invincibilityEnabled && !LevelControl.isLevelComplete && !GameObject.FindWithTag("MainCamera").GetComponent<CameraMovement>().IsMoving)
+		//if not dead, not invincible, and not level complete and not camera moving
+		if (HP > 0 && !Player.invincibilityEnabled && !LevelControl.isLevelComplete && !GameObject.FindWithTag("MainCamera").GetComponent<CameraMovement>().IsMoving)
 		{
 
 
@@ -592,6 +584,7 @@ public class Sidekick : MonoBehaviour ,Damageable {
 		//if the sidekick is inside a solid tile, teleport to the player instead...
 		if (Pathfinder.IsPointSolid(sidekickPosition)) {
 			TeleportToPlayer();
+			return;
 		}
 
 		//work out the direction using the remaining found tile to navigate to and the current position of this sidekick...
@@ -682,12 +675,14 @@ public class Sidekick : MonoBehaviour ,Damageable {
 		lineRenderer.SetPosition(0, lineRenderer.transform.position);
 		lineRenderer.SetPosition(1, lineRenderer.transform.position + transform.up * lineLength);
 
-		// Turns to face the player's reticule every frame, prisoners included. Player.Current must
-		// exist here.
-		transform.rotation = TransformExt.GetLookAt2DRotation(transform, Player.Current.ReticuleTransform.position);
+		// Turns to face the player's reticule every frame, prisoners included, while there is a
+		// player.
+		if (Player.Current != null) {
+			transform.rotation = TransformExt.GetLookAt2DRotation(transform, Player.Current.ReticuleTransform.position);
+		}
 		
 		//adding this if statement to stop this sidekick firing till it has been freed by the player...
-		if (isPrisoner == false || sidekickHasBeenFreedByPlayerTouch == true){
+		if (Player.Current != null && (isPrisoner == false || sidekickHasBeenFreedByPlayerTouch == true)){
 		//this doesn't ONLY need to cover mouse LB anymore - it can also cover joystick, mouse RB or actual keypress LB...
 		if (inputDevice.Action1.IsPressed || inputDevice.LeftTrigger.IsPressed || inputDevice.RightTrigger.IsPressed
 			|| inputDevice.RightStick.Value.magnitude > Player.Current._minimumAnalogueThresholdForSidekick) {
@@ -760,13 +755,15 @@ public class Sidekick : MonoBehaviour ,Damageable {
 			}	
 		}
 		
-		if (playerScaleEnabled == true){
+		// Each sidekick counts its own time; one that finds the effect ended by another sidekick
+		// still restores itself.
+		if (playerScaleEnabled == true || secondsSincePlayerScaleBegan > 0f){
 			//...for a temporary power up...
 			if (secondsSincePlayerScaleBegan == 0f){
 				//if power up has just started, set what scale sidekick should become while power up is active....
 				transform.localScale = new Vector3(newPlayerScale, newPlayerScale, defaultPlayerScale);
 			}
-			if (lengthOfPlayerScaleInSeconds > secondsSincePlayerScaleBegan){
+			if (playerScaleEnabled && lengthOfPlayerScaleInSeconds > secondsSincePlayerScaleBegan){
 				secondsSincePlayerScaleBegan+= Time.deltaTime;
 			}else{
 				//for when the power up has ended at this point of code - reset back to the default size...
@@ -778,9 +775,9 @@ public class Sidekick : MonoBehaviour ,Damageable {
 			}	
 		}
 		
-				if (changeWeaponEnabled == true){
+				if (changeWeaponEnabled == true || secondsSinceChangeWeaponBegan > 0f){
 			//...for a temporary power up...
-			if (lengthOfChangeWeaponInSeconds > secondsSinceChangeWeaponBegan){
+			if (changeWeaponEnabled && lengthOfChangeWeaponInSeconds > secondsSinceChangeWeaponBegan){
 				secondsSinceChangeWeaponBegan+= Time.deltaTime;
 			}else{
 				// Reverts to the weapon captured in Start, not to the current value of the public

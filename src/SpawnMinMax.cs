@@ -64,7 +64,7 @@ public class SpawnMinMax : MonoBehaviour
         flipCoin = Random.Range(0, myPrefabs.Length);
 
         // Spawns only when no collider in the mask lies within 0.5 units of the spawner.
-        if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << myPrefabs[flipCoin].gameObject.layer -1) == null)
+        if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << myPrefabs[flipCoin].gameObject.layer) == null)
         {
             var instance = Instantiate(myPrefabs[flipCoin], transform.position, Quaternion.Euler(0f, 0f, Random.Range(0, 0)));
             _activeInstances.Add(instance);

@@ -118,6 +118,7 @@ public class EnemyTests : GameTest
 	[Theory]
 	[InlineData(WeaponType.Shotgun, true, "Fire", 3)]
 	[InlineData(WeaponType.Knife, false, "FireKnife", 0)]
+	[InlineData(WeaponType.Knife, false, null, 0)]
 	public void J10_EnemyFiresAPlayerWeaponAtItsRate(WeaponType weapon, bool pooled, string trigger, int counted)
 	{
 		Scene(new Vector3(0f, 30f, 0f));
@@ -125,6 +126,7 @@ public class EnemyTests : GameTest
 		GenericEnemy e = Enemy(Vector3.zero, "isEnemyStationary", true, "maxDisatanceEnemyCanSeePlayer", 40f, "seeThroughObjects", true, "enemyFiresPlayerWeapon", true, "weaponType", weapon, "isBulletPrefabsPooled", pooled,
 			"delayInSecondsBetweenShots", 50f, "shotgunFireRate", 0.2f, "knifeFireRate", 0.2f,
 			"shotgunBulletPrefab", bullets[2], "knifeBulletPrefab", bullets[8]);
+		if (trigger == null) Host.Set(e, "_animator", null);
 		AudioSource sound = e.gameObject.AddComponent<AudioSource>();
 		Transform muzzle = e.transform.Find("Muzzle");
 		foreach (string f in new[] { "shotgunFireSFX", "knifeFireSFX" }) Host.Set(e, f, sound);
@@ -133,7 +135,7 @@ public class EnemyTests : GameTest
 		Assert.Equal(counted == 0 ? 1 : 3, Host.All<Bullet>().Count);
 		Assert.Equal(counted, LevelControl.enemyBulletsFiredTotal);
 		Host.Seconds(0.5f);
-		Assert.Equal(2, Host.TriggerCount(e.GetComponent<Animator>(), trigger));
+		Assert.Equal(trigger == null ? 0 : 2, Host.TriggerCount(e.GetComponent<Animator>(), trigger ?? "FireKnife"));
 	}
 
 	[Fact]
@@ -181,6 +183,7 @@ public class EnemyTests : GameTest
 		GenericEnemy e = Enemy(Vector3.zero, "startingHP", 1, "shoots", false, "XpPlayerEasy", 1, "XpPlayerMedium", 2, "XpPlayerHard", 3, "XpPlayerImpossible", 4,
 			"XpSidekickEasy", 10, "XpSidekickMedium", 20, "XpSidekickHard", 30, "XpSidekickImpossible", 40);
 		Host.Frame();
+		e.TakeDamage(Vector3.zero, Vector3.up, 5, who, code);
 		e.TakeDamage(Vector3.zero, Vector3.up, 5, who, code);
 		var counters = typeof(LevelControl).GetFields().Where(f => f.FieldType == typeof(int) && f.Name != "xpTotal");
 		foreach (var f in counters) Assert.Equal(f.Name == death || f.Name == kill ? 1 : 0, (int)f.GetValue(null));

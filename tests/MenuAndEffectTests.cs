@@ -198,6 +198,8 @@ public class MenuAndEffectTests : GameTest
 		Assert.Equal(1.1f, drift.GetComponent<AnarchyColorFadeTimeChange>().duration, 3);
 		Host.Frames(120);
 		Assert.Equal(0.25f, Red(fade), 3);
+		Assert.Equal(1f / 60f, drift.GetComponent<AnarchyColorFadeTimeChange>().duration, 4);
+		Assert.InRange(Red(drift), 0f, 1f);
 	}
 
 	[Fact]

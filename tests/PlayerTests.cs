@@ -142,7 +142,7 @@ public class PlayerTests : GameTest
 	[InlineData(WeaponType.RocketLauncher, "Rocket", 1, 1, "playerRocketsFiredTotal")]
 	[InlineData(WeaponType.Flamethrower, "Flame", 1, 1, "playerFlamesFiredTotal")]
 	[InlineData(WeaponType.Grenade, "Grenade", 1, 1, "playerGrenadesThrownTotal")]
-	[InlineData(WeaponType.Lightning, "Lightning", 2, 1, null)]
+	[InlineData(WeaponType.Lightning, "Lightning", 1, 1, null)]
 	[InlineData(WeaponType.Knife, "Knife", 1, 0, "playerKnifeStabsTotal")]
 	[InlineData(WeaponType.Chainsaw, "Chainsaw", 1, 0, null)]
 	public void J04_EachWeaponSpawnsItsProjectiles(WeaponType weapon, string name, int count, int pooled, string stat)
@@ -152,7 +152,7 @@ public class PlayerTests : GameTest
 		Bullet[] shots = Host.All<Bullet>().ToArray();
 		Assert.Equal(count, shots.Length);
 		Assert.All(shots, b => Assert.Equal(name + "(Clone)", b.name));
-		Assert.Equal(weapon == WeaponType.Lightning ? 1 : count, shots.Select(b => b.transform.position).Distinct().Count());
+		Assert.Equal(count, shots.Select(b => b.transform.position).Distinct().Count());
 		foreach (string s in new[] { "playerBulletsFiredTotal", "playerRocketsFiredTotal", "playerFlamesFiredTotal", "playerGrenadesThrownTotal", "playerKnifeStabsTotal" })
 		{
 			Assert.Equal(s == stat ? count : 0, Host.Get<int>(typeof(LevelControl), s));

@@ -35,23 +35,26 @@ public class PowerUpTests : GameTest
 	[Fact]
 	public void J07_TimedPowerUpsRunOutAndRestoreDefaults()
 	{
-		Sidekick s = null;
+		Sidekick[] s = new Sidekick[2];
 		Scene(() =>
 		{
-			s = Level.Sidekick(new Vector3(2f, 0f, 0f), false);
-			s.weaponType = WeaponType.MachineGun;
+			for (int i = 0; i < 2; i++)
+			{
+				s[i] = Level.Sidekick(new Vector3(4f * i - 2f, 0f, 0f), false);
+				s[i].weaponType = WeaponType.MachineGun;
+			}
 			Level.Make("Bubble", Vector3.zero).tag = "Damager";
 		}, "weaponType", WeaponType.MachineGun);
 		Grant(typeof(Player));
 		Grant(typeof(Sidekick));
 		Player.currentWeaponType = WeaponType.Shotgun;
-		Host.Set(s, "currentWeaponType", WeaponType.Shotgun);
-		Host.Frames(30);
+		foreach (Sidekick k in s) Host.Set(k, "currentWeaponType", WeaponType.Shotgun);
+		Host.Frames(45);
 		foreach (string t in timed) Assert.True(On(typeof(Player), t) && On(typeof(Sidekick), t));
-		Assert.True(P.transform.localScale == new Vector3(2f, 2f, 1f) && s.transform.localScale == P.transform.localScale);
+		Assert.True(P.transform.localScale == new Vector3(2f, 2f, 1f) && Array.TrueForAll(s, k => k.transform.localScale == P.transform.localScale));
 		Assert.Equal(WeaponType.Shotgun, Player.currentWeaponType);
 
-		Host.Frames(40);
+		Host.Frames(25);
 		foreach (string t in timed) Assert.False(On(typeof(Player), t) || On(typeof(Sidekick), t));
 		Assert.Equal(1f, Player.adjustableSpeedRate);
 		Assert.Equal(1f, Player.adjustableFireRate);
@@ -61,9 +64,9 @@ public class PowerUpTests : GameTest
 		Assert.Equal(5f, Player.lengthOfRapidFireInSeconds);
 		Assert.Equal(0f, Player.lengthOfInvincibilityInSeconds);
 		Assert.Equal(0f, Player.lengthOfChangeWeaponInSeconds);
-		Assert.True(P.transform.localScale == Vector3.one && s.transform.localScale == Vector3.one);
+		Assert.True(P.transform.localScale == Vector3.one && Array.TrueForAll(s, k => k.transform.localScale == Vector3.one));
 		Assert.Equal(WeaponType.MachineGun, Player.currentWeaponType);
-		Assert.Equal(WeaponType.MachineGun, Host.Get<WeaponType>(s, "currentWeaponType"));
+		Assert.All(s, k => Assert.Equal(WeaponType.MachineGun, Host.Get<WeaponType>(k, "currentWeaponType")));
 		Assert.Equal(0, Count("Bubble"));
 	}
 

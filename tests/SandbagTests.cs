@@ -68,6 +68,7 @@ public class SandbagTests : GameTest
 			"XpPlayerEasy", 10, "XpPlayerMedium", 20, "XpPlayerHard", 30, "XpPlayerImpossible", 40,
 			"XpSidekickEasy", 1, "XpSidekickMedium", 2, "XpSidekickHard", 3, "XpSidekickImpossible", 4);
 		s.TakeDamage(Vector3.zero, Vector3.zero, 2, who, 1);
+		s.TakeDamage(Vector3.zero, Vector3.zero, 2, who, 1);
 		Assert.Equal(xp, LevelControl.xpTotal);
 		Assert.Equal(xp > 0 ? 1 : 0, Host.All<XpNumber>().Count);
 	}
@@ -79,7 +80,7 @@ public class SandbagTests : GameTest
 	[InlineData(true, 0, null)]
 	public void J18_DropsOnDeathByChance(bool fromList, int chance, string drop)
 	{
-		Sandbag s = Bag("dropItemOnDeath", !fromList, "dropRandomItemOnDeath", fromList, "chanceToDropItemOnDeath", chance,
+		Sandbag s = Bag("dropItemOnDeath", !fromList, "dropRandomItemOnDeath", fromList, fromList ? "chanceToDropRandomItemOnDeath" : "chanceToDropItemOnDeath", chance,
 			"dropItemOnDeathPrefab", Level.Prop("Coin"), "dropRandomItemsOnDeathPrefab", new[] { Level.Prop("Gem1"), Level.Prop("Gem2") });
 		s.TakeDamage(Vector3.zero, Vector3.zero, 2);
 		Host.Frame();

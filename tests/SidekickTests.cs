@@ -106,6 +106,15 @@ public class SidekickTests : GameTest
 	}
 
 	[Fact]
+	public void J14_WithoutAPlayerTheSidekickWaits()
+	{
+		Sidekick s = null;
+		Host.Build(() => { Level.MainCamera(); s = Kick(3f, false); });
+		Host.Frames(10);
+		Assert.Equal(new Vector3(3f, 0f, 0f), s.transform.position);
+	}
+
+	[Fact]
 	public void J14_PrisonerAndSidekickAtTheExitStayPut()
 	{
 		Sidekick p = null, e = null;
@@ -261,6 +270,7 @@ public class SidekickTests : GameTest
 		PlayerPrefs.SetInt("difficulty", difficulty);
 		Sidekick s = null;
 		Scene(() => s = Kick(3f, false, "XpLossDeadSidekickEasy", 1, "XpLossDeadSidekickMedium", 2, "XpLossDeadSidekickHard", 3, "XpLossDeadSidekickImpossible", 4));
+		s.TakeDamage(Vector3.zero, Vector3.zero, 10, kill == null ? "Player" : "Enemy", code);
 		s.TakeDamage(Vector3.zero, Vector3.zero, 10, kill == null ? "Player" : "Enemy", code);
 		Assert.Equal(difficulty == 0 ? -2 : -difficulty, LevelControl.xpTotal);
 		Assert.Equal(1, Host.Get<int>(typeof(LevelControl), death));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using PathologicalGames;
 using UnityEngine;
 using Xunit;
@@ -54,9 +55,9 @@ public class SpawnEffectTests : GameTest
 		Host.Frame();
 		Assert.False(killed);
 		Assert.True(kept);
-		foreach (GameObject shard in new[] { shard1, shard2 }) Assert.Equal(new Vector3(1f, 2f, 0f), Assert.Single(Clones(shard.name)).transform.position);
+		foreach (GameObject shard in new[] { shard1, shard2 }) Assert.Equal(new[] { new Vector3(1f, 2f, 0f), Vector3.zero }, Clones(shard.name).Select(c => c.transform.position).OrderByDescending(p => p.x));
 		Host.Seconds(2f);
-		Assert.Single(Clones("Shard2"));
+		Assert.Equal(2, Clones("Shard2").Count);
 	}
 
 	static ShrapnelExplodeAfterSomeTime Shrapnel(Vector3 at, GameObject shard1, GameObject shard2, bool kill)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using PathologicalGames;
 using UnityEngine;
 using Xunit;
@@ -121,6 +122,7 @@ public class SpawnerTests : GameTest
 			Spawner(type, f.Skip(1).Concat(new object[] { "movePrefabsToSpawnPoints", false, "minDelayUntilSpawnerBecomesActiveInSeconds", 1f, "maxDelayUntilSpawnerBecomesActiveInSeconds", 1f,
 				"minSpawnFrequencyInSeconds", 1f, "maxSpawnFrequencyInSeconds", 1f, type == typeof(PrefabSpawnerNew) ? "prefab" : "prefabsToSpawn", prefab }).ToArray());
 		}
+		type.GetMethod("ResetSpawners", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
 		Host.Seconds(6f);
 		Assert.Equal(3, Clones("Life").Count);
 		Assert.Equal(2, Clones("Window").Count);
@@ -128,6 +130,24 @@ public class SpawnerTests : GameTest
 		bag.TakeDamage(Vector3.zero, Vector3.zero, 1, "Player");
 		Host.Seconds(1.1f);
 		Assert.Single(Clones("Alarm"));
+	}
+
+	[Theory]
+	[InlineData(typeof(PrefabSpawnerNew))]
+	[InlineData(typeof(PrefabSpawnerMultiplePrefabs))]
+	public void J22_TimeWindowIsDrawnOnceSoSpawningStopsForGood(Type type)
+	{
+		Spawner(type, "stopSpawningAfterTime", true, "minLengthOfSpawningInSeconds", 0f, "maxLengthOfSpawningInSeconds", 20f, "maximumSpawnCount", 30, "movePrefabsToSpawnPoints", false,
+			"minDelayUntilSpawnerBecomesActiveInSeconds", 1f, "maxDelayUntilSpawnerBecomesActiveInSeconds", 1f, "minSpawnFrequencyInSeconds", 1f, "maxSpawnFrequencyInSeconds", 1f,
+			type == typeof(PrefabSpawnerNew) ? "prefab" : "prefabsToSpawn", type == typeof(PrefabSpawnerNew) ? (object)Kind("Crate") : new[] { Kind("Crate") });
+		List<int> counts = new List<int>();
+		for (int i = 0; i < 22; i++)
+		{
+			Host.Seconds(1f);
+			counts.Add(Clones("Crate").Count);
+		}
+		int stopped = counts.FindIndex(c => c == counts[counts.Count - 1]);
+		Assert.Equal(Enumerable.Range(1, stopped + 1), counts.Take(stopped + 1));
 	}
 
 	[Fact]
@@ -153,6 +173,8 @@ public class SpawnerTests : GameTest
 		}
 		PoolManager.Pools["JPSOn"].Despawn(all[0].transform, 0f);
 		Assert.False(all[0].activeSelf);
+		Host.Seconds(10f);
+		Assert.Equal(8, Clones("Ninja").Count + Clones("Robot").Count);
 	}
 
 	[Fact]
