@@ -473,9 +473,9 @@ public class Player : MonoBehaviour, Damageable {
 		if(HP > 0 && !invincibilityEnabled && !LevelControl.isLevelComplete && !GameObject.FindWithTag("MainCamera").GetComponent<CameraMovement>().IsMoving) {
 			// Damage is attenuated by the player's skill two bonus
 			damageReceived -= playerSkill2TotalBonus;
-			// Hits are ignored once dead, while invincible, after the level is complete, or while the main
-			// camera's CameraMovement reports moving. Otherwise the skill-two armour is subtracted
-			// first, e.g. 10 damage against armour 3 leaves 7. Damage of 0 or less after armour
+			// Hits are ignored once dead, while invincible, after the level is complete, or while
+			// the main camera's CameraMovement reports moving. Otherwise the skill-two armour is
+			// subtracted first, e.g. 10 damage against armour 3 leaves 7. Damage of 0 or less after armour
 			// does nothing: no blood, no sound, no HP change.
 			if (damageReceived > 0){ 
 			

@@ -27,6 +27,14 @@ public class SpawnerTests : GameTest
 		return c;
 	}
 
+	/// <summary>A PrefabSpawnerNew or PrefabSpawnerMultiplePrefabs of kind that starts after 1 s and ticks each second.</summary>
+	static Component RandomSpawner(Type type, string kind, params object[] fields)
+	{
+		return Spawner(type, fields.Concat(new object[] { "movePrefabsToSpawnPoints", false, "minDelayUntilSpawnerBecomesActiveInSeconds", 1f, "maxDelayUntilSpawnerBecomesActiveInSeconds", 1f,
+			"minSpawnFrequencyInSeconds", 1f, "maxSpawnFrequencyInSeconds", 1f,
+			type == typeof(PrefabSpawnerNew) ? "prefab" : "prefabsToSpawn", type == typeof(PrefabSpawnerNew) ? (object)Kind(kind) : new[] { Kind(kind) } }).ToArray());
+	}
+
 	static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual); }
 
 	[Fact]
@@ -118,9 +126,7 @@ public class SpawnerTests : GameTest
 			new object[] { "Window", "stopSpawningAfterTime", true, "minLengthOfSpawningInSeconds", 1.5f, "maxLengthOfSpawningInSeconds", 1.5f },
 			new object[] { "Alarm", "startSpawningOnlyIfGameobjectIsAlarmed", true, "gameobjectThatGetsAlarmed", bag.gameObject } })
 		{
-			object prefab = type == typeof(PrefabSpawnerNew) ? (object)Kind((string)f[0]) : new[] { Kind((string)f[0]) };
-			Spawner(type, f.Skip(1).Concat(new object[] { "movePrefabsToSpawnPoints", false, "minDelayUntilSpawnerBecomesActiveInSeconds", 1f, "maxDelayUntilSpawnerBecomesActiveInSeconds", 1f,
-				"minSpawnFrequencyInSeconds", 1f, "maxSpawnFrequencyInSeconds", 1f, type == typeof(PrefabSpawnerNew) ? "prefab" : "prefabsToSpawn", prefab }).ToArray());
+			RandomSpawner(type, (string)f[0], f.Skip(1).ToArray());
 		}
 		type.GetMethod("ResetSpawners", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
 		Host.Seconds(6f);
@@ -137,9 +143,7 @@ public class SpawnerTests : GameTest
 	[InlineData(typeof(PrefabSpawnerMultiplePrefabs))]
 	public void J22_TimeWindowIsDrawnOnceSoSpawningStopsForGood(Type type)
 	{
-		Spawner(type, "stopSpawningAfterTime", true, "minLengthOfSpawningInSeconds", 0f, "maxLengthOfSpawningInSeconds", 20f, "maximumSpawnCount", 30, "movePrefabsToSpawnPoints", false,
-			"minDelayUntilSpawnerBecomesActiveInSeconds", 1f, "maxDelayUntilSpawnerBecomesActiveInSeconds", 1f, "minSpawnFrequencyInSeconds", 1f, "maxSpawnFrequencyInSeconds", 1f,
-			type == typeof(PrefabSpawnerNew) ? "prefab" : "prefabsToSpawn", type == typeof(PrefabSpawnerNew) ? (object)Kind("Crate") : new[] { Kind("Crate") });
+		RandomSpawner(type, "Crate", "stopSpawningAfterTime", true, "minLengthOfSpawningInSeconds", 0f, "maxLengthOfSpawningInSeconds", 20f, "maximumSpawnCount", 30);
 		List<int> counts = new List<int>();
 		for (int i = 0; i < 22; i++)
 		{
