@@ -40,7 +40,7 @@ public class DestroyByExplosionIfNotGrounded : MonoBehaviour
 				// Placed one unit toward -z, the side the camera sits on.
 				GameObject deathPrefabObject = Instantiate (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 				// Only the spawned effect is removed after the delay.
-				Destroy(deathPrefabObject.gameObject, timeTillDestroyDeathPrefab);
+				Destroy(deathPrefabObject, timeTillDestroyDeathPrefab);
 			}
 		}
 	}

@@ -18,7 +18,7 @@ using TileSystem;
 /// </summary>
 public class GenericEnemy : MonoBehaviour, Damageable {
 
-	private Rotorz.FreeScripts.SimpleMotor _motor;
+	private SimpleMotor _motor;
 
 	//HEALTH METER
 
@@ -277,18 +277,18 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 		if(isBloodPrefabPooled){
 			// Effects spawn one unit along negative Z from the hit point. Pooled clones are not
 			// destroyed here, while instantiated ones last 1 second.
-			Transform bloodClone = PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position - Vector3.forward, transform.rotation);
+			PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position - Vector3.forward, transform.rotation);
 		}else{
-			GameObject bloodClone = (GameObject)Instantiate(bloodPrefab, position - Vector3.forward, transform.rotation);
-			Destroy(bloodClone.gameObject, 1);
+			GameObject bloodClone = Instantiate(bloodPrefab, position - Vector3.forward, transform.rotation);
+			Destroy(bloodClone, 1);
 		}
 
 		if (soundAlarmWhenHit) {
 			if(isSoundAlarmPrefabPooled){
-				Transform alarClone = PoolManager.Pools["Projectiles"].Spawn(soundAlarmPrefab, transform.position, Quaternion.identity);
+				PoolManager.Pools["Projectiles"].Spawn(soundAlarmPrefab, transform.position, Quaternion.identity);
 			}else{
-				GameObject alarClone = (GameObject)Instantiate(soundAlarmPrefab, transform.position, Quaternion.identity);
-				Destroy(alarClone.gameObject, 1);
+				GameObject alarClone = Instantiate(soundAlarmPrefab, transform.position, Quaternion.identity);
+				Destroy(alarClone, 1);
 			}
 		}
 
@@ -406,7 +406,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 
 		// The effect only shows when HP is not already exactly full.
 		if(HP != startingHP && healthBoostPrefab != null){
-			GameObject healthBoostInst = (GameObject)Instantiate(healthBoostPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			Instantiate(healthBoostPrefab, transform.position - Vector3.forward, Quaternion.identity);
 		}
 
 		// Healing is capped at startingHP. For example, HP 3 with a boost of 4 and a start of 5
@@ -520,10 +520,10 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 	{
 
 		if(isDeathPrefabPooled){
-			Transform deathClone = PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 		}else{
-			GameObject deathClone = (GameObject)Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
-			Destroy(deathClone.gameObject, timeTillDestroyDeathPrefab);
+			GameObject deathClone = Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			Destroy(deathClone, timeTillDestroyDeathPrefab);
 		}
 
 		if(xpNumberPrefab != null && ShowXpNumberPrefabOnDeath == true){
@@ -545,9 +545,9 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 			if (chanceToDropItemOnDeath >= deadEnemyDropItemChance) {
 				
 				if(isDropItemDeathPrefabPooled){
-					Transform dropItemClone = PoolManager.Pools["Projectiles"].Spawn(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+					PoolManager.Pools["Projectiles"].Spawn(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}else{
-					GameObject dropItemClone = (GameObject)Instantiate(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+					Instantiate(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}
 				
 				secondsSinceLastItemDrop = 0;
@@ -611,10 +611,10 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 		if(leaveGibletsBehind == true){
 			// Giblets and head always come from the "Projectiles" pool, which must hold these
 			// prefabs.
-			Transform gibletsClone = PoolManager.Pools["Projectiles"].Spawn(gibletsPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			PoolManager.Pools["Projectiles"].Spawn(gibletsPrefab, transform.position - Vector3.forward, Quaternion.identity);
 		}
 		if(leaveHeadBehind == true){
-			Transform gibletsClone = PoolManager.Pools["Projectiles"].Spawn(headPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			PoolManager.Pools["Projectiles"].Spawn(headPrefab, transform.position - Vector3.forward, Quaternion.identity);
 		}
 
 		Destroy(gameObject);
@@ -687,7 +687,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 		_animator = GetComponent<Animator>();
 		_audio = GetComponent<AudioSource>();
 		_rigidbody = GetComponent<Rigidbody>();
-		_motor = GetComponent<Rotorz.FreeScripts.SimpleMotor>();
+		_motor = GetComponent<SimpleMotor>();
 		// The initial 1.23 is always overwritten here. It is derived from the inspector range
 		// before any alarm, for example 10 gives 20.
 		maxDistanceEnhanced = maxDisatanceEnemyCanSeePlayer * 2;
@@ -899,7 +899,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 								// pool, so that pool must already hold a prefab with this exact
 								// name.
 								Transform gunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[gunBulletPrefab.name];
-								Transform gunBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(gunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(gunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								LevelControl.IncrementEnemyBulletsFiredTotal();
 							}else{
 								Instantiate(gunBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -913,7 +913,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							
 							if(isBulletPrefabsPooled){
 								Transform machineGunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[machineGunBulletPrefab.name];
-								Transform machineGunBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(machineGunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(machineGunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								LevelControl.IncrementEnemyBulletsFiredTotal();
 							}else{
 								Instantiate(machineGunBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -926,7 +926,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							
 							if(isBulletPrefabsPooled){
 								Transform shotgunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
-								Transform shotgunBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(shotgunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(shotgunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								// Three counts, one per shotgun pellet: this centre shot and the
 								// two extra ones fired after the switch.
 								LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();
@@ -942,7 +942,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							
 							if(isBulletPrefabsPooled){
 								Transform superShotgunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-								Transform superShotgunBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								// Five counts, one per pellet: this centre shot and the four extra
 								// ones fired after the switch.
 								LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();
@@ -958,7 +958,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							
 							if(isBulletPrefabsPooled){
 								Transform rocketLauncherBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[rocketLauncherBulletPrefab.name];
-								Transform rocketLauncherBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(rocketLauncherBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(rocketLauncherBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								LevelControl.IncrementEnemyRocketsFiredTotal();
 							}else{
 								Instantiate(rocketLauncherBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -973,7 +973,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 
 							if(isBulletPrefabsPooled){
 								Transform knifeBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[knifeBulletPrefab.name];
-								Transform knifeBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(knifeBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(knifeBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								LevelControl.IncrementEnemyKnifeStabsTotal();
 							}else{
 								Instantiate(knifeBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -988,7 +988,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 
 							if(isBulletPrefabsPooled){
 								Transform chainsawBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[chainsawBulletPrefab.name];
-								Transform chainsawBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(chainsawBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(chainsawBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 							}else{
 								Instantiate(chainsawBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 							}
@@ -1015,7 +1015,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							
 							if(isBulletPrefabsPooled){
 								Transform flamethrowerBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[flamethrowerBulletPrefab.name];
-								Transform flamethrowerBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(flamethrowerBulletPrefabClone, bulletSpawnPoint.position, flameSpawnRot);
+								PoolManager.Pools["Projectiles"].Spawn(flamethrowerBulletPrefabClone, bulletSpawnPoint.position, flameSpawnRot);
 								LevelControl.IncrementEnemyFlamesFiredTotal();
 							}else{
 								Instantiate(flamethrowerBulletPrefab, bulletSpawnPoint.position, flameSpawnRot);
@@ -1034,7 +1034,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 
 							if(isBulletPrefabsPooled){
 								Transform grenadeBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[grenadeBulletPrefab.name];
-								Transform grenadeBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(grenadeBulletPrefabClone, bulletSpawnPoint.position, grenadeSpawnRot);
+								PoolManager.Pools["Projectiles"].Spawn(grenadeBulletPrefabClone, bulletSpawnPoint.position, grenadeSpawnRot);
 								LevelControl.IncrementEnemyGrenadesThrownTotal();
 							}else{
 								Instantiate(grenadeBulletPrefab, bulletSpawnPoint.position, grenadeSpawnRot);
@@ -1051,7 +1051,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							
 							if(isBulletPrefabsPooled){
 								Transform lightningBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];
-								Transform lightningBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(lightningBulletPrefabClone, bulletSpawnPoint.position, lightningSpawnRot);
+								PoolManager.Pools["Projectiles"].Spawn(lightningBulletPrefabClone, bulletSpawnPoint.position, lightningSpawnRot);
 							}else{
 								Instantiate(lightningBulletPrefab, bulletSpawnPoint.position, lightningSpawnRot);
 							}
@@ -1069,10 +1069,9 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 
 							if(isBulletPrefabsPooled){
 								Transform gunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
-								Transform gunBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(gunBulletPrefabClone, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(gunBulletPrefabClone, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 							
-								Transform gunBulletPrefabClone3 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
-								Transform gunBulletPrefabClone4 = PoolManager.Pools["Projectiles"].Spawn(gunBulletPrefabClone3, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(gunBulletPrefabClone, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 							}else{
 								Instantiate(shotgunBulletPrefab, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 								Instantiate(shotgunBulletPrefab, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
@@ -1087,16 +1086,13 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 
 							if(isBulletPrefabsPooled){
 								Transform superShotgunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-								Transform superShotgunBulletPrefabClone2 = PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 							
-								Transform superShotgunBulletPrefabClone3 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-								Transform superShotgunBulletPrefabClone4 = PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone3, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 							
-								Transform superShotgunBulletPrefabClone5 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-								Transform superShotgunBulletPrefabClone6 = PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone5, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 							
-								Transform superShotgunBulletPrefabClone7 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-								Transform superShotgunBulletPrefabClone8 = PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone7, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
 							}else{
 								Instantiate(superShotgunBulletPrefab, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 								Instantiate(superShotgunBulletPrefab, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
@@ -1335,9 +1331,9 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 			if(secondsSinceLastItemDrop > secondsItemInSeconds) { // If time is up, reset timer and spawn bad joke
 				
 				if(isDropItemPrefabPooled){
-					Transform dropItemClone = PoolManager.Pools["Projectiles"].Spawn(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
+					PoolManager.Pools["Projectiles"].Spawn(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}else{
-					GameObject dropItemClone = (GameObject)Instantiate(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
+					Instantiate(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}
 				
 				secondsSinceLastItemDrop = 0;

@@ -27,7 +27,7 @@ public class InstantiateAfterXSeconds : MonoBehaviour
 			if (isAfterDeathPrefabPooled)
 			{
 				// Requires a PoolManager pool named "Projectiles".
-				Transform clone = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(this.afterDeathPrefab, this.transform.position - Vector3.forward, Quaternion.identity);
+				PoolManager.Pools["Projectiles"].Spawn(this.afterDeathPrefab, this.transform.position - Vector3.forward, Quaternion.identity);
 			}
             
 			else

@@ -12,7 +12,7 @@ public class InstantiateOnCollide : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{	
-		var newPrefab = Instantiate(myPrefab, transform.position - Vector3.forward,
-				                       Quaternion.identity);
+		Instantiate(myPrefab, transform.position - Vector3.forward,
+			Quaternion.identity);
 	}
 }

@@ -445,7 +445,6 @@ public class Player : MonoBehaviour, Damageable {
 	/// </summary>
 	protected int _hp;
 	protected Animator animator;
-	public Player() { }
  
 	#region Accessors and Mutators
 	// Retrieves current static instance of Player class
@@ -482,16 +481,15 @@ public class Player : MonoBehaviour, Damageable {
 				//using poolmanager
 				if(isBloodPrefabPooled)
 				{
-					// Blood is taken from the "Projectiles" pool; the returned Transform is not
-					// used here.
-					Transform instance = PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, bloodSpawnPoint.position, bloodSpawnPoint.rotation);
+					// Blood is taken from the "Projectiles" pool.
+					PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, bloodSpawnPoint.position, bloodSpawnPoint.rotation);
 				}
 				//NOT using poolmanager
 				else
 				{		
-					GameObject clone = Instantiate(bloodPrefab, bloodSpawnPoint.position, bloodSpawnPoint.rotation) as GameObject;
+					GameObject clone = Instantiate(bloodPrefab, bloodSpawnPoint.position, bloodSpawnPoint.rotation);
 					// A non-pooled copy is removed after one second.
-					Destroy(clone.gameObject, 1f);
+					Destroy(clone, 1f);
 				}
 			
 				this.lastDamageVelocity = velocity;
@@ -614,7 +612,7 @@ public class Player : MonoBehaviour, Damageable {
 			stopDoingThis = true;
 			Debug.Log("------------------DIED!");
 			//SPAWN DEATH EXPLOSION!
-			GameObject clone = Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+			Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 			// Shake strength and duration are passed as the first and second arguments to
 			// AddScreenShakeOverTime.
 			CameraController.AddScreenShakeOverTime(0.5f, 1f);
@@ -622,7 +620,7 @@ public class Player : MonoBehaviour, Damageable {
 				// Every child sprite without a Shadow component, except the parts tagged
 				// DestroyThisBodyPartOnDeath, is detached and becomes a loose physics body on the
 				// "Brass" layer, spinning only around z.
-				if(!(bool)spriteRenderer.GetComponent<Shadow>() && !spriteRenderer.gameObject.CompareTag("DestroyThisBodyPartOnDeath")){
+				if(!spriteRenderer.GetComponent<Shadow>() && !spriteRenderer.gameObject.CompareTag("DestroyThisBodyPartOnDeath")){
 					spriteRenderer.transform.parent = null;
 					spriteRenderer.gameObject.AddComponent(typeof(SphereCollider));
 					Rigidbody rb = (Rigidbody)spriteRenderer.gameObject.AddComponent(typeof(Rigidbody));	
@@ -1105,7 +1103,7 @@ private void FixedUpdate()
 				CameraController.AddScreenShake(transform.up * gunKickBack);
 				//using poolmanager
 				Transform bullet = PoolManager.Pools["Projectiles"].prefabs[bulletPrefab.name];
-				Transform clone = PoolManager.Pools["Projectiles"].Spawn(bullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(bullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 				//stats - fired a bullet
 				LevelControl.IncrementPlayerBulletsFiredTotal();
@@ -1116,7 +1114,7 @@ private void FixedUpdate()
 				CameraController.AddScreenShake(transform.up * machineGunKickBack);
 				//using poolmanager
 				Transform bulletMG = PoolManager.Pools["Projectiles"].prefabs[machineGunBulletPrefab.name];
-				Transform cloneMG = PoolManager.Pools["Projectiles"].Spawn(bulletMG, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(bulletMG, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 				//stats - fired a machine gun bullet
 				LevelControl.IncrementPlayerBulletsFiredTotal();
                 break;			
@@ -1128,7 +1126,7 @@ private void FixedUpdate()
 				CameraController.AddScreenShake(transform.up * shotgunKickBack);
 				//using poolmanager
 				Transform shotgunBullet = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
-				Transform shotgunClone = PoolManager.Pools["Projectiles"].Spawn(shotgunBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(shotgunBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 				
 				//stats - fired a shotgun bullet
 				LevelControl.IncrementPlayerBulletsFiredTotal();				
@@ -1143,7 +1141,7 @@ private void FixedUpdate()
 				CameraController.AddScreenShake(transform.up * superShotgunKickBack);
 				//using poolmanager
 				Transform superShotgunBullet = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-				Transform superShotgunClone = PoolManager.Pools["Projectiles"].Spawn(superShotgunBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(superShotgunBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 				
 				//stats - fired a super shotgun bullet
 				LevelControl.IncrementPlayerBulletsFiredTotal();				
@@ -1158,7 +1156,7 @@ private void FixedUpdate()
 				CameraController.AddScreenShake(transform.up * rocketLauncherKickBack);
 				//using poolmanager
 				Transform rocketBullet = PoolManager.Pools["Projectiles"].prefabs[rocketLauncherBulletPrefab.name];
-				Transform rocketClone = PoolManager.Pools["Projectiles"].Spawn(rocketBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(rocketBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 				//stats - fired a rocket
 				LevelControl.IncrementPlayerRocketsFiredTotal();
                 break;
@@ -1202,7 +1200,7 @@ private void FixedUpdate()
 				Quaternion newFlameRotation = bulletSpawnPoint.rotation * randomFlameAngle;				
 				//using poolmanager
 				Transform flameBullet = PoolManager.Pools["Projectiles"].prefabs[flamethrowerBulletPrefab.name];
-				Transform flameClone = PoolManager.Pools["Projectiles"].Spawn(flameBullet, bulletSpawnPoint.position, newFlameRotation);
+				PoolManager.Pools["Projectiles"].Spawn(flameBullet, bulletSpawnPoint.position, newFlameRotation);
 
 				//stats - incrememnt flame fire	
 				LevelControl.IncrementPlayerFlamesFiredTotal();
@@ -1217,7 +1215,7 @@ private void FixedUpdate()
 				Quaternion newGrenadeRotation = bulletSpawnPoint.rotation * randomGrenadeAngle;
 				//using poolmanager
 				Transform grenadeBullet = PoolManager.Pools["Projectiles"].prefabs[grenadeBulletPrefab.name];
-				Transform grenadeClone = PoolManager.Pools["Projectiles"].Spawn(grenadeBullet, bulletSpawnPoint.position, newGrenadeRotation);
+				PoolManager.Pools["Projectiles"].Spawn(grenadeBullet, bulletSpawnPoint.position, newGrenadeRotation);
 				//stats - incrememnt grenades thrown
 				LevelControl.IncrementPlayerGrenadesThrownTotal();
 				break;
@@ -1233,7 +1231,7 @@ private void FixedUpdate()
 
 				//using poolmanager
 				Transform lightningBullet = PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];
-				Transform lightningClone = PoolManager.Pools["Projectiles"].Spawn(lightningBullet, bulletSpawnPoint.position, newLightningRotation);
+				PoolManager.Pools["Projectiles"].Spawn(lightningBullet, bulletSpawnPoint.position, newLightningRotation);
 				
 				break;
         }
@@ -1244,12 +1242,8 @@ private void FixedUpdate()
 				Transform shotgunBullet = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
 				// The two extra shotgun pellets come from the left-centre and right-centre points,
 				// each with that point's rotation.
-				Transform shotgunClone = PoolManager.Pools["Projectiles"].Spawn(shotgunBullet, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
-
-
-				//using poolmanager
-				Transform shotgunBullet2 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
-				Transform shotgunClone2 = PoolManager.Pools["Projectiles"].Spawn(shotgunBullet2, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(shotgunBullet, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(shotgunBullet, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
         }
 
         //SUPERSHOTGUN!!!
@@ -1258,19 +1252,13 @@ private void FixedUpdate()
 				//using poolmanager
 				Transform shotgunBulletX = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
 				// The super shotgun adds pellets from all four side points.
-				Transform shotgunCloneX = PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 
-				//using poolmanager
-				Transform shotgunBulletX2 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-				Transform shotgunCloneX2 = PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX2, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 
-				//using poolmanager
-				Transform shotgunBulletX3 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-				Transform shotgunCloneX3 = PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX3, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 
-				//using poolmanager
-				Transform shotgunBulletX4 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-				Transform shotgunCloneX4 = PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX4, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
         }     
 
 	}

@@ -92,7 +92,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 	[Header("-------------------- MISC", order = 1)]
 	[Space(5f, order = 2)]
 	[SerializeField] protected float wallStopDistance = 1.0f; //The distance in front of wall objects I should stop
-	[SerializeField] protected LayerMask wallLayerMask = (LayerMask)1;
+	[SerializeField] protected LayerMask wallLayerMask = 1;
 	[SerializeField] protected float timeObjectTurnsRedOnTakeDamage = 0.05f;
 	[SerializeField] protected float timeTillDestroyDeathPrefab = 1;
 	
@@ -183,19 +183,19 @@ public class Sandbag : MonoBehaviour, Damageable {
 	{
 
 		if (isBloodPrefabPooled) {
-			var blood = PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position - Vector3.forward, Quaternion.identity);
+			PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position - Vector3.forward, Quaternion.identity);
 		}
 		else {
-			var blood = GameObject.Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity) as GameObject;
-			Destroy (blood.gameObject, 1f);
+			var blood = GameObject.Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
+			Destroy (blood, 1f);
 		}
 
 		if (soundAlarmWhenHit) {
 			if (isSoundAlarmPrefabPooled) {
-				var alarm = PoolManager.Pools ["Projectiles"].Spawn (soundAlarmPrefab, transform.position, Quaternion.identity);
+				PoolManager.Pools ["Projectiles"].Spawn (soundAlarmPrefab, transform.position, Quaternion.identity);
 			} else {
-				var alarm = GameObject.Instantiate (soundAlarmPrefab, transform.position, Quaternion.identity) as GameObject;
-				Destroy (alarm.gameObject, 1f);
+				var alarm = GameObject.Instantiate (soundAlarmPrefab, transform.position, Quaternion.identity);
+				Destroy (alarm, 1f);
 			}
 			// Set only when soundAlarmWhenHit is on, so a hit on a silent sandbag never marks it
 			// as alarmed.
@@ -316,11 +316,11 @@ public class Sandbag : MonoBehaviour, Damageable {
 	{
 		#region GOOP DROP
 		if (isDeathPrefabPooled) {
-			var clone = PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 		}
 		else {
-			var clone = GameObject.Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
-			Destroy (clone.gameObject, timeTillDestroyDeathPrefab);
+			var clone = GameObject.Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			Destroy (clone, timeTillDestroyDeathPrefab);
 		}
 		#endregion
 		
@@ -339,10 +339,10 @@ public class Sandbag : MonoBehaviour, Damageable {
 				if (chanceToDropRandomItemOnDeath >= head) {
 					
 					if (isRandomDropItemsDeathPrefabPooled) {
-						var clone = PoolManager.Pools["Projectiles"].Spawn(dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
+						PoolManager.Pools["Projectiles"].Spawn(dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					}
 					else {
-						var clone = GameObject.Instantiate(dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+						GameObject.Instantiate(dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					}
 
 					secondsSinceLastItemDrop = 0;
@@ -353,10 +353,10 @@ public class Sandbag : MonoBehaviour, Damageable {
 				if (chanceToDropItemOnDeath >= head) {
 					
 					if (isDropItemDeathPrefabPooled) {
-						var clone = PoolManager.Pools["Projectiles"].Spawn(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+						PoolManager.Pools["Projectiles"].Spawn(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 					}
 					else {
-						var clone = GameObject.Instantiate(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+						GameObject.Instantiate(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 					}
 					secondsSinceLastItemDrop = 0;
 				}
@@ -400,7 +400,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 						rend.color = Color.white;
 					
 					if (bodyPartsDisappearAfterSomeTime) {
-						var destroy = rend.gameObject.AddComponent<DestroyBodyPartsAfterSomeRandomTimeOut>();
+						rend.gameObject.AddComponent<DestroyBodyPartsAfterSomeRandomTimeOut>();
 					}
 					
 				}
@@ -461,10 +461,10 @@ public class Sandbag : MonoBehaviour, Damageable {
 			if (secondsSinceLastItemDrop > secondsItemInSeconds) {
 				
 				if (isDropItemPrefabPooled) {
-					var clone = PoolManager.Pools["Projectiles"].Spawn(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
+					PoolManager.Pools["Projectiles"].Spawn(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}
 				else {
-					var clone = GameObject.Instantiate(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+					GameObject.Instantiate(dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}
 
 				

@@ -167,11 +167,11 @@ public class ShrapnelExplodeAfterSomeTime : MonoBehaviour
 			return;
 		}
 		if (myPrefabs1 != null ) {
-			Transform newPowerUpTransform = (Transform)Instantiate(myPrefabs1, this.transform.position, Quaternion.Euler(0, 0, Random.Range(0,0)));
+			Transform newPowerUpTransform = Instantiate(myPrefabs1, this.transform.position, Quaternion.Euler(0, 0, Random.Range(0,0)));
 			_activeInstances.Add(newPowerUpTransform);
 		} 
 		if (myPrefabs2 != null ) {
-			Transform newPowerUpTransform = (Transform)Instantiate(myPrefabs2, this.transform.position, Quaternion.Euler(0, 0, Random.Range(0,0)));
+			Transform newPowerUpTransform = Instantiate(myPrefabs2, this.transform.position, Quaternion.Euler(0, 0, Random.Range(0,0)));
 			_activeInstances.Add(newPowerUpTransform);
 		}
 			if (killGameObject)

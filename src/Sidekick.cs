@@ -274,10 +274,10 @@ public class Sidekick : MonoBehaviour ,Damageable {
 
 		if (isBloodPrefabPooled){ 
 			// Spawned one unit toward negative Z from the hit point.
-			Transform objectGet1 = PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position - Vector3.forward, Quaternion.identity);
+			PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position - Vector3.forward, Quaternion.identity);
 		}else{
-			GameObject objectGet1 = GameObject.Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity) as GameObject;
-			GameObject.Destroy(objectGet1.gameObject, 1.0f);
+			GameObject objectGet1 = GameObject.Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
+			GameObject.Destroy(objectGet1, 1.0f);
 		}
 		
 		lastDamageVelocity = velocity;
@@ -400,10 +400,10 @@ public class Sidekick : MonoBehaviour ,Damageable {
 		
 
 				if (isDeathPrefabPooled){ 
-					Transform objectGet2 = PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+					PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}else{
-					GameObject objectGet2 = GameObject.Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
-					GameObject.Destroy(objectGet2.gameObject, this.timeTillDestroyDeathPrefab);
+					GameObject objectGet2 = GameObject.Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+					GameObject.Destroy(objectGet2, this.timeTillDestroyDeathPrefab);
 				}
 		
 		CameraController.AddScreenShakeOverTime(0.5f, 1.0f);
@@ -625,10 +625,10 @@ public class Sidekick : MonoBehaviour ,Damageable {
 		if (rapidSpeedEnabled){
 			// Example: stick (1,0), moveSpeed 5 and adjustableSpeedRate 1.5 give a target velocity
 			// of (7.5,0).
-			_motor.TargetVelocity =(Vector2)(moveInput * moveSpeed*adjustableSpeedRate);
+			_motor.TargetVelocity =moveInput * moveSpeed*adjustableSpeedRate;
 			_rigidbody.angularVelocity = Vector3.zero;	
 		}else{
-			_motor.TargetVelocity =(Vector2)(moveInput * moveSpeed);
+			_motor.TargetVelocity =moveInput * moveSpeed;
 			_rigidbody.angularVelocity = Vector3.zero;
 		}
 						 
@@ -821,7 +821,7 @@ public class Sidekick : MonoBehaviour ,Damageable {
 								// (Pooled)" in the pool. The other weapons look up the plain
 								// prefab name. Pool entries must match these keys exactly.
 								Transform objectGet3 = PoolManager.Pools["Projectiles"].prefabs[bulletPrefab.name+" (Pooled)"];
-								Transform objectSpawn3 = PoolManager.Pools["Projectiles"].Spawn(objectGet3, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet3, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								LevelControl.IncrementSidekickBulletsFiredTotal();
 							}else{
 								Object.Instantiate(bulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -833,7 +833,7 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							//...new version with pooling of prefabs work...
 							if (isBulletPrefabsPooled){ 
 								Transform objectGet4 = PoolManager.Pools["Projectiles"].prefabs[machineGunBulletPrefab.name+" (Pooled)"];
-							Transform objectSpawn4 = PoolManager.Pools["Projectiles"].Spawn(objectGet4, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+							PoolManager.Pools["Projectiles"].Spawn(objectGet4, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 							LevelControl.IncrementSidekickBulletsFiredTotal();
 							}else{
 							Object.Instantiate(machineGunBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -845,7 +845,7 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							//...new version with pooling of prefabs work...
 							if (isBulletPrefabsPooled){ 
 								Transform objectGet5 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name+" (Pooled)"];
-								Transform objectSpawn5 = PoolManager.Pools["Projectiles"].Spawn(objectGet5, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet5, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								// The shotgun fires three shells in total, one here and two in the
 								// block below the switch, so it is counted three times. Only
 								// pooled shots are counted.
@@ -862,7 +862,7 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							//...new version with pooling of prefabs work...			
 							if (isBulletPrefabsPooled){ 
 								Transform objectGet6 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name+" (Pooled)"]; 
-								Transform objectSpawn6 = PoolManager.Pools["Projectiles"].Spawn(objectGet6, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet6, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								// Five shells in total, one here and four below, so five counts.
 								LevelControl.IncrementSidekickBulletsFiredTotal();
 								LevelControl.IncrementSidekickBulletsFiredTotal();
@@ -879,7 +879,7 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							//...new version with pooling of prefabs work...
 						if (isBulletPrefabsPooled){ 
 								Transform objectGet7 = PoolManager.Pools["Projectiles"].prefabs[rocketLauncherBulletPrefab.name];
-							Transform objectSpawn7 = PoolManager.Pools["Projectiles"].Spawn(objectGet7, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+							PoolManager.Pools["Projectiles"].Spawn(objectGet7, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 							    LevelControl.IncrementSidekickRocketsFiredTotal();
 							}else{
 								Object.Instantiate(rocketLauncherBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -904,7 +904,7 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							//...new version with pooling of prefabs work...
 				if (isBulletPrefabsPooled){ 
 								Transform objectGet8 = PoolManager.Pools["Projectiles"].prefabs[flamethrowerBulletPrefab.name];
-								Transform objectSpawn8 = PoolManager.Pools["Projectiles"].Spawn(objectGet8, bulletSpawnPoint.position, rotationFlamethrower);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet8, bulletSpawnPoint.position, rotationFlamethrower);
 								LevelControl.IncrementSidekickFlamesFiredTotal();
 							}else{
 								Object.Instantiate(flamethrowerBulletPrefab, bulletSpawnPoint.position, rotationFlamethrower);
@@ -919,7 +919,7 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							//...new version with pooling of prefabs work...
 							if (isBulletPrefabsPooled){ 
 								Transform objectGet9 = PoolManager.Pools["Projectiles"].prefabs[grenadeBulletPrefab.name];
-								Transform objectSpawn9 = PoolManager.Pools["Projectiles"].Spawn(objectGet9, bulletSpawnPoint.position, rotationGrenade);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet9, bulletSpawnPoint.position, rotationGrenade);
 								LevelControl.IncrementSidekickGrenadesThrownTotal();
 							}else{
 								Object.Instantiate(grenadeBulletPrefab, bulletSpawnPoint.position, rotationGrenade);
@@ -933,7 +933,7 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							//...new version with pooling of prefabs work...
 							if (isBulletPrefabsPooled){ 
 								Transform objectGet10 = PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];
-								Transform objectSpawn10 = PoolManager.Pools["Projectiles"].Spawn(objectGet10, bulletSpawnPoint.position, rotationLighting);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet10, bulletSpawnPoint.position, rotationLighting);
 							}else{
 							Object.Instantiate(lightningBulletPrefab, bulletSpawnPoint.position, rotationLighting);
 							}
@@ -944,9 +944,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 			//...new version with pooling of prefabs work...
 			if (isBulletPrefabsPooled){ 
 								Transform objectGet11 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name+" (Pooled)"];
-								Transform objectSpawn11 = PoolManager.Pools["Projectiles"].Spawn(objectGet11, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
-								Transform objectGet12 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name+" (Pooled)"];
-								Transform objectSpawn12 = PoolManager.Pools["Projectiles"].Spawn(objectGet12, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet11, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet11, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 			}else{
 			Object.Instantiate(shotgunBulletPrefab, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 			Object.Instantiate(shotgunBulletPrefab, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
@@ -956,13 +955,10 @@ public class Sidekick : MonoBehaviour ,Damageable {
 			//...new version with pooling of prefabs work...			
 			if (isBulletPrefabsPooled){ 
 								Transform objectGet13 =  PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name+" (Pooled)"];
-								Transform objectSpawn13 = PoolManager.Pools["Projectiles"].Spawn(objectGet13, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
-								Transform objectGet14 =  PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name+" (Pooled)"];
-			                    Transform objectSpawn14 = PoolManager.Pools["Projectiles"].Spawn(objectGet14, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
-								Transform objectGet15 =  PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name+" (Pooled)"];
-			                    Transform objectSpawn15 = PoolManager.Pools["Projectiles"].Spawn(objectGet15, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
-								Transform objectGet16 =  PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name+" (Pooled)"];
-								Transform objectSpawn16 = PoolManager.Pools["Projectiles"].Spawn(objectGet16, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet13, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet13, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet13, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(objectGet13, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
 			}else{
 			Object.Instantiate(superShotgunBulletPrefab, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 			Object.Instantiate(superShotgunBulletPrefab, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
@@ -1041,12 +1037,12 @@ public class Sidekick : MonoBehaviour ,Damageable {
 			XPGainOnFreed();
 			LevelControl.IncrementRescueTotal();	
 			
-			GameObject prisonerFreed = Object.Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+			GameObject prisonerFreed = Object.Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
 			if (prisonerPopupPrefab != null){
 				// Activates the referenced object itself rather than a copy.
-				prisonerPopupPrefab.gameObject.SetActive(true);
+				prisonerPopupPrefab.SetActive(true);
 			}
-			Object.Destroy(prisonerFreed.gameObject, 1.0f);
+			Object.Destroy(prisonerFreed, 1.0f);
 			prisonerFreedSFX.Play();	
 		// A sidekick configured without weapons stays unarmed after being freed.
 		if (sidekickHasNoWeapons == false){
@@ -1065,11 +1061,11 @@ public class Sidekick : MonoBehaviour ,Damageable {
 			XPGainOnFreed();
 			LevelControl.IncrementRescueTotal();	
 			
-			GameObject prisonerFreed = Object.Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+			GameObject prisonerFreed = Object.Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
 			if (prisonerPopupPrefab != null){
-				prisonerPopupPrefab.gameObject.SetActive(true);
+				prisonerPopupPrefab.SetActive(true);
 			}
-			Object.Destroy(prisonerFreed.gameObject, 1.0f);
+			Object.Destroy(prisonerFreed, 1.0f);
 			prisonerFreedSFX.Play();	
 		if (sidekickHasNoWeapons == false){
 			sidekickGunGameObject.SetActive(true);
@@ -1089,11 +1085,11 @@ public class Sidekick : MonoBehaviour ,Damageable {
 			XPGainOnFreed();
 			LevelControl.IncrementRescueTotal();	
 			
-			GameObject prisonerFreed = Object.Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
+			GameObject prisonerFreed = Object.Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
 			if (prisonerPopupPrefab != null){
-				prisonerPopupPrefab.gameObject.SetActive(true);
+				prisonerPopupPrefab.SetActive(true);
 			}
-			Object.Destroy(prisonerFreed.gameObject, 1.0f);
+			Object.Destroy(prisonerFreed, 1.0f);
 			prisonerFreedSFX.Play();	
 		if (sidekickHasNoWeapons == false){
 			sidekickGunGameObject.SetActive(true);

@@ -23,12 +23,12 @@ class SpawnAround : MonoBehaviour
             Vector3 offset = curRot * (transform.up * offsetAmount);
             if (parent == null)
             {
-                GameObject go = (GameObject)Instantiate(prefab, transform.position + offset, Quaternion.identity);
+                GameObject go = Instantiate(prefab, transform.position + offset, Quaternion.identity);
                 go.transform.parent = transform;
             }
             else
             {
-                GameObject go = (GameObject)Instantiate(prefab, parent.position + offset, Quaternion.identity);
+                GameObject go = Instantiate(prefab, parent.position + offset, Quaternion.identity);
                 go.transform.parent = parent;
             }
             // Turns a further step about transform.forward for the next copy.

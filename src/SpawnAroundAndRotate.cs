@@ -24,12 +24,12 @@ class SpawnAroundAndRotate : MonoBehaviour
             Vector3 offset = curRot * (transform.up * offsetAmount);
             if (parent == null)
             {
-                GameObject go = (GameObject)Instantiate(prefab, transform.position + offset, Quaternion.identity);
+                GameObject go = Instantiate(prefab, transform.position + offset, Quaternion.identity);
                 go.transform.parent = transform;
             }
             else
             {
-                GameObject go = (GameObject)Instantiate(prefab, parent.position + offset, Quaternion.identity);
+                GameObject go = Instantiate(prefab, parent.position + offset, Quaternion.identity);
                 go.transform.parent = parent;
                 // Points the copy's forward axis at the parent's position.
                 go.transform.LookAt(parent);

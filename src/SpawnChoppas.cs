@@ -35,7 +35,7 @@ public class SpawnChoppas : MonoBehaviour {
 
         if (chanceOfChoppaSpawning >= flipCoin)
         {
-            var myNewChoppa = (GameObject)Instantiate(prefabChoppa, transform.position, transform.rotation);
+            var myNewChoppa = Instantiate(prefabChoppa, transform.position, transform.rotation);
 
             if (flipLeftOrRight == 0)
             {

@@ -32,7 +32,7 @@ public class SpawnChoppasAllRelativeToPlayer : MonoBehaviour {
 
         if (chanceOfChoppaSpawning >= flipCoin)
         {
-            var myNewChoppa = (GameObject)Instantiate(prefabChoppa, transform.position, transform.rotation);
+            var myNewChoppa = Instantiate(prefabChoppa, transform.position, transform.rotation);
 
             if (flipLeftOrRight == 0)
             {
