@@ -6,10 +6,10 @@ internal class ActivateAfterXSeconds : MonoBehaviour {
     [SerializeField] private float afterXSeconds;
  
     void Start () {
-        StartCoroutine(Example());
+        StartCoroutine(ActivateAfterDelay());
     }
  
-    IEnumerator Example()
+    IEnumerator ActivateAfterDelay()
     {
         // Counted from Start in scaled time; the target must be assigned in the Inspector.
         yield return new WaitForSeconds(afterXSeconds);

@@ -6,10 +6,10 @@ public class DeActivateAfterXSeconds : MonoBehaviour {
 	[SerializeField] public float afterXSeconds;
  
 	void Start () {
-		StartCoroutine(Example());
+		StartCoroutine(DeactivateAfterDelay());
 	}
  
-	IEnumerator Example()
+	IEnumerator DeactivateAfterDelay()
 	{
 		// WaitForSeconds uses scaled time, so a time scale of 0 holds the deactivation back.
 		yield return new WaitForSeconds(afterXSeconds);

@@ -287,8 +287,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 			if(isSoundAlarmPrefabPooled){
 				PoolManager.Pools["Projectiles"].Spawn(soundAlarmPrefab, transform.position, Quaternion.identity);
 			}else{
-				GameObject alarClone = Instantiate(soundAlarmPrefab, transform.position, Quaternion.identity);
-				Destroy(alarClone, 1);
+				GameObject alarmClone = Instantiate(soundAlarmPrefab, transform.position, Quaternion.identity);
+				Destroy(alarmClone, 1);
 			}
 		}
 
@@ -792,8 +792,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 				}
 				
 				//Move
-				float timeLeftToMove = 0;
-				while(timeLeftToMove < timeMoveBetweenShots)
+				float timeSpentMoving = 0;
+				while(timeSpentMoving < timeMoveBetweenShots)
 				{
 					
 					// Wall check along the chosen direction. A blocked frame only pauses movement,
@@ -841,7 +841,7 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 
 					yield return null;
 				
-					timeLeftToMove += Time.deltaTime;
+					timeSpentMoving += Time.deltaTime;
 
 				}
 				
@@ -898,8 +898,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 								// The pooled path looks the prefab up by name in the "Projectiles"
 								// pool, so that pool must already hold a prefab with this exact
 								// name.
-								Transform gunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[gunBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(gunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[gunBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								LevelControl.IncrementEnemyBulletsFiredTotal();
 							}else{
 								Instantiate(gunBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -912,8 +912,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							machineGunFireSFX.Play();
 							
 							if(isBulletPrefabsPooled){
-								Transform machineGunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[machineGunBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(machineGunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[machineGunBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								LevelControl.IncrementEnemyBulletsFiredTotal();
 							}else{
 								Instantiate(machineGunBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -925,8 +925,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							shotgunFireSFX.Play();
 							
 							if(isBulletPrefabsPooled){
-								Transform shotgunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(shotgunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								// Three counts, one per shotgun pellet: this centre shot and the
 								// two extra ones fired after the switch.
 								LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();
@@ -941,8 +941,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							superShotgunFireSFX.Play();
 							
 							if(isBulletPrefabsPooled){
-								Transform superShotgunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								// Five counts, one per pellet: this centre shot and the four extra
 								// ones fired after the switch.
 								LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();LevelControl.IncrementEnemyBulletsFiredTotal();
@@ -957,8 +957,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							rocketLauncherFireSFX.Play();
 							
 							if(isBulletPrefabsPooled){
-								Transform rocketLauncherBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[rocketLauncherBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(rocketLauncherBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[rocketLauncherBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								LevelControl.IncrementEnemyRocketsFiredTotal();
 							}else{
 								Instantiate(rocketLauncherBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -972,8 +972,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							knifeFireSFX.Play();
 
 							if(isBulletPrefabsPooled){
-								Transform knifeBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[knifeBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(knifeBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[knifeBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								LevelControl.IncrementEnemyKnifeStabsTotal();
 							}else{
 								Instantiate(knifeBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -987,8 +987,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							chainsawFireSFX.Play();
 
 							if(isBulletPrefabsPooled){
-								Transform chainsawBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[chainsawBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(chainsawBulletPrefabClone, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[chainsawBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 							}else{
 								Instantiate(chainsawBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 							}
@@ -1014,8 +1014,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							Quaternion flameSpawnRot = bulletSpawnPoint.rotation * flameRot;
 							
 							if(isBulletPrefabsPooled){
-								Transform flamethrowerBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[flamethrowerBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(flamethrowerBulletPrefabClone, bulletSpawnPoint.position, flameSpawnRot);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[flamethrowerBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, flameSpawnRot);
 								LevelControl.IncrementEnemyFlamesFiredTotal();
 							}else{
 								Instantiate(flamethrowerBulletPrefab, bulletSpawnPoint.position, flameSpawnRot);
@@ -1033,8 +1033,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							Quaternion grenadeSpawnRot = bulletSpawnPoint.rotation * grenadeRot;
 
 							if(isBulletPrefabsPooled){
-								Transform grenadeBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[grenadeBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(grenadeBulletPrefabClone, bulletSpawnPoint.position, grenadeSpawnRot);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[grenadeBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, grenadeSpawnRot);
 								LevelControl.IncrementEnemyGrenadesThrownTotal();
 							}else{
 								Instantiate(grenadeBulletPrefab, bulletSpawnPoint.position, grenadeSpawnRot);
@@ -1050,8 +1050,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							Quaternion lightningSpawnRot = bulletSpawnPoint.rotation * lightningRot;
 							
 							if(isBulletPrefabsPooled){
-								Transform lightningBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(lightningBulletPrefabClone, bulletSpawnPoint.position, lightningSpawnRot);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, lightningSpawnRot);
 							}else{
 								Instantiate(lightningBulletPrefab, bulletSpawnPoint.position, lightningSpawnRot);
 							}
@@ -1068,10 +1068,10 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 						if(currentWeaponType == WeaponType.Shotgun){
 
 							if(isBulletPrefabsPooled){
-								Transform gunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(gunBulletPrefabClone, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 							
-								PoolManager.Pools["Projectiles"].Spawn(gunBulletPrefabClone, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 							}else{
 								Instantiate(shotgunBulletPrefab, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 								Instantiate(shotgunBulletPrefab, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
@@ -1085,14 +1085,14 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 						if(currentWeaponType == WeaponType.SuperShotgun){
 
 							if(isBulletPrefabsPooled){
-								Transform superShotgunBulletPrefabClone = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 							
-								PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 							
-								PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 							
-								PoolManager.Pools["Projectiles"].Spawn(superShotgunBulletPrefabClone, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
 							}else{
 								Instantiate(superShotgunBulletPrefab, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 								Instantiate(superShotgunBulletPrefab, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);

@@ -10,14 +10,14 @@ public class InstantiateAfterXSeconds : MonoBehaviour
 
 	void Start()
 	{
-		StartCoroutine(Example());
+		StartCoroutine(InstantiateAfterDelay());
 	}
 
 	/// <summary>
 	/// After afterXSeconds, spawns the prefab once, either from the pool or with Instantiate. A
 	/// null prefab spawns nothing.
 	/// </summary>
-	IEnumerator Example()
+	IEnumerator InstantiateAfterDelay()
 	{
 
 		yield return new WaitForSeconds(afterXSeconds);

@@ -1186,8 +1186,8 @@ private void FixedUpdate()
 			case WeaponType.Flamethrower:
 				//play flamethrower sfx, less often at very high fire rates
 				if(fireRate < 0.1) {
-					float temp = UnityEngine.Random.Range(0f, 0.1f);
-					if(temp < fireRate) {
+					float chanceToPlay = UnityEngine.Random.Range(0f, 0.1f);
+					if(chanceToPlay < fireRate) {
 						flamethrowerFireSFX.Play();
 					}
 				}
@@ -1250,15 +1250,15 @@ private void FixedUpdate()
         if (currentWeaponType == WeaponType.SuperShotgun) {
 
 				//using poolmanager
-				Transform shotgunBulletX = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
+				Transform superShotgunBullet = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
 				// The super shotgun adds pellets from all four side points.
-				PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(superShotgunBullet, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 
-				PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(superShotgunBullet, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 
-				PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(superShotgunBullet, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 
-				PoolManager.Pools["Projectiles"].Spawn(shotgunBulletX, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(superShotgunBullet, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
         }     
 
 	}

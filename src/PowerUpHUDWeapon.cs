@@ -96,10 +96,10 @@ public class PowerUpHUDWeapon : MonoBehaviour
 		//timer
 		if (weaponPowerUpIsOn)
 		{
-			float a = Player.lengthOfChangeWeaponInSeconds;
-			float b = Player.secondsSinceChangeWeaponBegan;
+			float length = Player.lengthOfChangeWeaponInSeconds;
+			float elapsed = Player.secondsSinceChangeWeaponBegan;
 			// Fraction of time left. For example, a 10 s length with 2.5 s elapsed gives 0.75.
-			percentOfMeter = (a - b)/a;
+			percentOfMeter = (length - elapsed)/length;
 			
 			// At zero or below, the meter keeps its last positive width until the display turns
 			// off.

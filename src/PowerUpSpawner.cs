@@ -83,9 +83,9 @@ public class PowerUpSpawner : MonoBehaviour
 		// comes at the next interval.
 		if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << myPrefabs[flipCoin].gameObject.layer) == null)
 		{
-			var newExplosionPrefab = Instantiate(myPrefabs[flipCoin],
+			var instance = Instantiate(myPrefabs[flipCoin],
 				                       transform.position, Quaternion.Euler(0f, 0f, Random.Range(0, 0)));
-			_activeInstances.Add(newExplosionPrefab);
+			_activeInstances.Add(instance);
 			Debug.Log("new prefab = " + myPrefabs[flipCoin]);		
 		}
 	}	

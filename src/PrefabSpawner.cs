@@ -71,9 +71,9 @@ public class PrefabSpawner : MonoBehaviour
 		// Skipped while anything matching the mask lies within 0.5 units.
 		if (Physics2D.OverlapCircle(transform.position, 0.5f, 1 << prefab.gameObject.layer) == null)
 		{
-			var newExplosionPrefab = Instantiate(prefab,
+			var instance = Instantiate(prefab,
 				                       transform.position, Quaternion.Euler(0f, 0f, Random.Range(0, 360)));
-			_activeInstances.Add(newExplosionPrefab);
+			_activeInstances.Add(instance);
 		}
 	}	
 }

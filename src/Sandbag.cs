@@ -333,10 +333,10 @@ public class Sandbag : MonoBehaviour, Damageable {
 			// chanceToDropRandomItemOnDeath and the isRandomDropItemsDeathPrefabPooled flag. An
 			// empty list makes the index lookup throw.
 			if (dropRandomItemOnDeath) {
-				// head is 1 to 100 inclusive. A chance of 25 drops on 25 of the 100 values, 0
+				// roll is 1 to 100 inclusive. A chance of 25 drops on 25 of the 100 values, 0
 				// never drops, and 100 or more always drops.
-				int head = Random.Range (1, 101);
-				if (chanceToDropRandomItemOnDeath >= head) {
+				int roll = Random.Range (1, 101);
+				if (chanceToDropRandomItemOnDeath >= roll) {
 					
 					if (isRandomDropItemsDeathPrefabPooled) {
 						PoolManager.Pools["Projectiles"].Spawn(dropRandomItemsOnDeathPrefab[Random.Range(0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
@@ -349,8 +349,8 @@ public class Sandbag : MonoBehaviour, Damageable {
 				}
 			} else if (dropItemOnDeath) {
 
-				int head = Random.Range (1, 101);
-				if (chanceToDropItemOnDeath >= head) {
+				int roll = Random.Range (1, 101);
+				if (chanceToDropItemOnDeath >= roll) {
 					
 					if (isDropItemDeathPrefabPooled) {
 						PoolManager.Pools["Projectiles"].Spawn(dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
@@ -376,24 +376,24 @@ public class Sandbag : MonoBehaviour, Damageable {
 					// Random.Range(0, 3) returns 0, 1 or 2, so about one part in three is
 					// destroyed. Destroy is deferred, so that part is still set up below for the
 					// rest of the frame.
-					int head = Random.Range(0, 3);
-					if (head > 1) {
+					int roll = Random.Range(0, 3);
+					if (roll > 1) {
 						Destroy(rend.gameObject);
 					}
 					// Detaching keeps the part alive after Destroy(gameObject) at the end of Die.
 					rend.transform.parent = null;
 					var sphereCollider = rend.gameObject.AddComponent(typeof(SphereCollider)) as SphereCollider;
 					sphereCollider.radius = radiusOfTheDeadBodyPartsCollider;
-					var myRend = rend.gameObject.AddComponent(typeof(Rigidbody)) as Rigidbody;
+					var bodyPart = rend.gameObject.AddComponent(typeof(Rigidbody)) as Rigidbody;
 
-					myRend.gameObject.layer = LayerMask.NameToLayer("Brass");
-					myRend.angularDrag = 1;
-					myRend.drag = dragOnBodyParts;
+					bodyPart.gameObject.layer = LayerMask.NameToLayer("Brass");
+					bodyPart.angularDrag = 1;
+					bodyPart.drag = dragOnBodyParts;
 					// Freeze rotation on the X and Y axis
-					myRend.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
+					bodyPart.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
 					// Pushes the part in a random direction with magnitude 10, plus ten times the
 					// last hit velocity. Example: a hit velocity of (2,0,0) adds (20,0,0).
-					myRend.AddForce(Random.onUnitSphere * (-10) + lastDamageVelocity * 10);
+					bodyPart.AddForce(Random.onUnitSphere * (-10) + lastDamageVelocity * 10);
 					if (!dontMakeExplodedPartsRed)
 						rend.color = Color.red;
 					else

@@ -117,11 +117,11 @@ public class ShrapnelExplodeAfterSomeTime : MonoBehaviour
 		private void OnDestroy()
 		{
 			// Iterate through list of active instances
-			foreach (Transform transform in _activeInstances)
+			foreach (Transform instance in _activeInstances)
 			{
-				if (transform != null)
+				if (instance != null)
 				{
-					Destroy(transform.gameObject);
+					Destroy(instance.gameObject);
 				}
 			}
 			// Clear list
@@ -167,12 +167,12 @@ public class ShrapnelExplodeAfterSomeTime : MonoBehaviour
 			return;
 		}
 		if (myPrefabs1 != null ) {
-			Transform newPowerUpTransform = Instantiate(myPrefabs1, this.transform.position, Quaternion.Euler(0, 0, Random.Range(0,0)));
-			_activeInstances.Add(newPowerUpTransform);
+			Transform shrapnel = Instantiate(myPrefabs1, this.transform.position, Quaternion.Euler(0, 0, Random.Range(0,0)));
+			_activeInstances.Add(shrapnel);
 		} 
 		if (myPrefabs2 != null ) {
-			Transform newPowerUpTransform = Instantiate(myPrefabs2, this.transform.position, Quaternion.Euler(0, 0, Random.Range(0,0)));
-			_activeInstances.Add(newPowerUpTransform);
+			Transform shrapnel = Instantiate(myPrefabs2, this.transform.position, Quaternion.Euler(0, 0, Random.Range(0,0)));
+			_activeInstances.Add(shrapnel);
 		}
 			if (killGameObject)
 			{

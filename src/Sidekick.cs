@@ -276,8 +276,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 			// Spawned one unit toward negative Z from the hit point.
 			PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position - Vector3.forward, Quaternion.identity);
 		}else{
-			GameObject objectGet1 = GameObject.Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
-			GameObject.Destroy(objectGet1, 1.0f);
+			GameObject bloodClone = GameObject.Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
+			GameObject.Destroy(bloodClone, 1.0f);
 		}
 		
 		lastDamageVelocity = velocity;
@@ -402,8 +402,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 				if (isDeathPrefabPooled){ 
 					PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}else{
-					GameObject objectGet2 = GameObject.Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
-					GameObject.Destroy(objectGet2, this.timeTillDestroyDeathPrefab);
+					GameObject deathClone = GameObject.Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+					GameObject.Destroy(deathClone, this.timeTillDestroyDeathPrefab);
 				}
 		
 		CameraController.AddScreenShakeOverTime(0.5f, 1.0f);
@@ -820,8 +820,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 								// Gun, machine gun, shotgun and super shotgun look up "<name>
 								// (Pooled)" in the pool. The other weapons look up the plain
 								// prefab name. Pool entries must match these keys exactly.
-								Transform objectGet3 = PoolManager.Pools["Projectiles"].prefabs[bulletPrefab.name+" (Pooled)"];
-								PoolManager.Pools["Projectiles"].Spawn(objectGet3, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[bulletPrefab.name+" (Pooled)"];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								LevelControl.IncrementSidekickBulletsFiredTotal();
 							}else{
 								Object.Instantiate(bulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -832,8 +832,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							CameraController.AddScreenShake(transform.up * machineGunKickBack);
 							//...new version with pooling of prefabs work...
 							if (isBulletPrefabsPooled){ 
-								Transform objectGet4 = PoolManager.Pools["Projectiles"].prefabs[machineGunBulletPrefab.name+" (Pooled)"];
-							PoolManager.Pools["Projectiles"].Spawn(objectGet4, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[machineGunBulletPrefab.name+" (Pooled)"];
+							PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 							LevelControl.IncrementSidekickBulletsFiredTotal();
 							}else{
 							Object.Instantiate(machineGunBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -844,8 +844,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							CameraController.AddScreenShake(transform.up * shotgunKickBack);
 							//...new version with pooling of prefabs work...
 							if (isBulletPrefabsPooled){ 
-								Transform objectGet5 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name+" (Pooled)"];
-								PoolManager.Pools["Projectiles"].Spawn(objectGet5, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name+" (Pooled)"];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								// The shotgun fires three shells in total, one here and two in the
 								// block below the switch, so it is counted three times. Only
 								// pooled shots are counted.
@@ -861,8 +861,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							CameraController.AddScreenShake(transform.up * superShotgunKickBack);
 							//...new version with pooling of prefabs work...			
 							if (isBulletPrefabsPooled){ 
-								Transform objectGet6 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name+" (Pooled)"]; 
-								PoolManager.Pools["Projectiles"].Spawn(objectGet6, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name+" (Pooled)"]; 
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 								// Five shells in total, one here and four below, so five counts.
 								LevelControl.IncrementSidekickBulletsFiredTotal();
 								LevelControl.IncrementSidekickBulletsFiredTotal();
@@ -878,8 +878,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							CameraController.AddScreenShake(transform.up * rocketLauncherKickBack);
 							//...new version with pooling of prefabs work...
 						if (isBulletPrefabsPooled){ 
-								Transform objectGet7 = PoolManager.Pools["Projectiles"].prefabs[rocketLauncherBulletPrefab.name];
-							PoolManager.Pools["Projectiles"].Spawn(objectGet7, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[rocketLauncherBulletPrefab.name];
+							PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 							    LevelControl.IncrementSidekickRocketsFiredTotal();
 							}else{
 								Object.Instantiate(rocketLauncherBulletPrefab, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
@@ -903,8 +903,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 
 							//...new version with pooling of prefabs work...
 				if (isBulletPrefabsPooled){ 
-								Transform objectGet8 = PoolManager.Pools["Projectiles"].prefabs[flamethrowerBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(objectGet8, bulletSpawnPoint.position, rotationFlamethrower);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[flamethrowerBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, rotationFlamethrower);
 								LevelControl.IncrementSidekickFlamesFiredTotal();
 							}else{
 								Object.Instantiate(flamethrowerBulletPrefab, bulletSpawnPoint.position, rotationFlamethrower);
@@ -918,8 +918,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 				Quaternion rotationGrenade = bulletSpawnPoint.rotation * randomRotationGrenade;					
 							//...new version with pooling of prefabs work...
 							if (isBulletPrefabsPooled){ 
-								Transform objectGet9 = PoolManager.Pools["Projectiles"].prefabs[grenadeBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(objectGet9, bulletSpawnPoint.position, rotationGrenade);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[grenadeBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, rotationGrenade);
 								LevelControl.IncrementSidekickGrenadesThrownTotal();
 							}else{
 								Object.Instantiate(grenadeBulletPrefab, bulletSpawnPoint.position, rotationGrenade);
@@ -929,13 +929,13 @@ public class Sidekick : MonoBehaviour ,Damageable {
 							lightningFireSFX.Play();
 							CameraController.AddScreenShake(transform.up * lightningKickBack);
 					Quaternion randomRotationLightning = Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(-lightningArc, lightningArc));
-					Quaternion rotationLighting = bulletSpawnPoint.rotation * randomRotationLightning;						
+					Quaternion rotationLightning = bulletSpawnPoint.rotation * randomRotationLightning;						
 							//...new version with pooling of prefabs work...
 							if (isBulletPrefabsPooled){ 
-								Transform objectGet10 = PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];
-								PoolManager.Pools["Projectiles"].Spawn(objectGet10, bulletSpawnPoint.position, rotationLighting);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPoint.position, rotationLightning);
 							}else{
-							Object.Instantiate(lightningBulletPrefab, bulletSpawnPoint.position, rotationLighting);
+							Object.Instantiate(lightningBulletPrefab, bulletSpawnPoint.position, rotationLightning);
 							}
 							break;
 			}
@@ -943,9 +943,9 @@ public class Sidekick : MonoBehaviour ,Damageable {
 		if (currentWeaponType == WeaponType.Shotgun) {
 			//...new version with pooling of prefabs work...
 			if (isBulletPrefabsPooled){ 
-								Transform objectGet11 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name+" (Pooled)"];
-								PoolManager.Pools["Projectiles"].Spawn(objectGet11, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
-								PoolManager.Pools["Projectiles"].Spawn(objectGet11, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name+" (Pooled)"];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 			}else{
 			Object.Instantiate(shotgunBulletPrefab, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 			Object.Instantiate(shotgunBulletPrefab, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
@@ -954,11 +954,11 @@ public class Sidekick : MonoBehaviour ,Damageable {
 		if (currentWeaponType == WeaponType.SuperShotgun) {
 			//...new version with pooling of prefabs work...			
 			if (isBulletPrefabsPooled){ 
-								Transform objectGet13 =  PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name+" (Pooled)"];
-								PoolManager.Pools["Projectiles"].Spawn(objectGet13, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
-								PoolManager.Pools["Projectiles"].Spawn(objectGet13, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
-								PoolManager.Pools["Projectiles"].Spawn(objectGet13, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
-								PoolManager.Pools["Projectiles"].Spawn(objectGet13, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
+								Transform pooledBullet =  PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name+" (Pooled)"];
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
 			}else{
 			Object.Instantiate(superShotgunBulletPrefab, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 			Object.Instantiate(superShotgunBulletPrefab, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
@@ -993,8 +993,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 	
 		if (xpNumberPrefab!= null && ShowXpNumberPrefab){
 			// Drawn from the "Projectiles" pool, which must contain xpNumberPrefab.
-			Transform XpPrefab = PoolManager.Pools["Projectiles"].Spawn(xpNumberPrefab, transform.position, Quaternion.identity);
-			XpPrefab.gameObject.GetComponent<XpNumber>().UpdateGetXP(XpAmountOnRescue);
+			Transform xpNumberClone = PoolManager.Pools["Projectiles"].Spawn(xpNumberPrefab, transform.position, Quaternion.identity);
+			xpNumberClone.gameObject.GetComponent<XpNumber>().UpdateGetXP(XpAmountOnRescue);
 		}
 	}
 	
@@ -1018,8 +1018,8 @@ public class Sidekick : MonoBehaviour ,Damageable {
 		}
 	
 		if (xpNumberPrefab!= null && ShowXpNumberPrefab){
-			Transform XpPrefab = PoolManager.Pools["Projectiles"].Spawn(xpNumberPrefab, transform.position, Quaternion.identity);
-			XpPrefab.gameObject.GetComponent<XpNumber>().UpdateLoseXP(XpAmountOnDeath);
+			Transform xpNumberClone = PoolManager.Pools["Projectiles"].Spawn(xpNumberPrefab, transform.position, Quaternion.identity);
+			xpNumberClone.gameObject.GetComponent<XpNumber>().UpdateLoseXP(XpAmountOnDeath);
 		}
 	}
 	
