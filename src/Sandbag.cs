@@ -49,7 +49,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 	[SerializeField] protected GameObject bloodPrefab;
 	#endregion
 	
-	#region Supplants Damageable
+	#region Death Effects
 	
 	[SerializeField] protected bool isDeathPrefabPooled;
 	[SerializeField] protected GameObject deathPrefab;

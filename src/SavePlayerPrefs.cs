@@ -24,8 +24,8 @@ public class SavePlayerPrefs : MonoBehaviour {
 		{
 			Debug.Log ("currentPlayerSelected=" + currentPlayerSelected);
 			//Set the Player Prefs if Player 0 isn't Unlocked
-			int player0Unlocked0 = PlayerPrefs.GetInt("player0Unlocked");
-			if (player0Unlocked0 == 0)
+			int player0Unlocked = PlayerPrefs.GetInt("player0Unlocked");
+			if (player0Unlocked == 0)
 			{
 				PlayerPrefs.SetInt("player0Unlocked", 1);
 				PlayerPrefs.Save();	

@@ -8,7 +8,7 @@ public class Shurikens : MonoBehaviour
 		protected float speed = 20;
 
 		[SerializeField]
-		protected UnityEngine.LayerMask layerMask;
+		protected LayerMask layerMask;
 		[SerializeField]
 		protected int damageInflicted = 1;
 	[SerializeField]
@@ -23,7 +23,7 @@ public class Shurikens : MonoBehaviour
 	[SerializeField]
 	protected Transform shurikenPrefab;
 
-	private UnityEngine.GameObject findPlayer;
+	private GameObject findPlayer;
 
 
 		/// <summary>

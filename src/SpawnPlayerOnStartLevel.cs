@@ -58,7 +58,7 @@ public class SpawnPlayerOnStartLevel : MonoBehaviour {
 
     void SpawnPlayer()
     {
-        var player = Instantiate(playerPrefabs[currentPlayerSelected], transform.position, Quaternion.identity) as Transform;
+        var player = Instantiate(playerPrefabs[currentPlayerSelected], transform.position, Quaternion.identity);
         player.name = "PLAYER";
 
         //-------------------- get player name and rank and set the HUD up with it
@@ -78,7 +78,7 @@ public class SpawnPlayerOnStartLevel : MonoBehaviour {
         // Integer range excludes the maximum, so every prefab index can be chosen.
         flipCoin = Random.Range(0, playerPrefabs.Length);
 
-        var player = Instantiate(playerPrefabs[flipCoin], transform.position, Quaternion.identity) as Transform;
+        var player = Instantiate(playerPrefabs[flipCoin], transform.position, Quaternion.identity);
         player.name = "PLAYER";
 
         //-------------------- get player name and rank and set the HUD up with it
