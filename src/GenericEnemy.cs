@@ -878,11 +878,13 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 				{
 					if(enemyFiresPlayerWeapon){
 
-						// Flamethrower and grenade fire no animator trigger, nor does an enemy without an Animator.
-						if(_animator != null && currentWeaponType == WeaponType.Knife){
-							_animator.SetTrigger("FireKnife");
-						}else if(_animator != null && currentWeaponType != WeaponType.Flamethrower && currentWeaponType != WeaponType.Grenade){
-							_animator.SetTrigger(AnimatorPropertyKeys.Fire);
+						// Flamethrower and grenade fire no animator trigger.
+						if(_animator != null){
+							if(currentWeaponType == WeaponType.Knife){
+								_animator.SetTrigger("FireKnife");
+							}else if(currentWeaponType != WeaponType.Flamethrower && currentWeaponType != WeaponType.Grenade){
+								_animator.SetTrigger(AnimatorPropertyKeys.Fire);
+							}
 						}
 						
 						if(legacyCharacter != null){
@@ -1070,7 +1072,6 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							if(isBulletPrefabsPooled){
 								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name];
 								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
-							
 								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 							}else{
 								Instantiate(shotgunBulletPrefab, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
@@ -1087,11 +1088,8 @@ public class GenericEnemy : MonoBehaviour, Damageable {
 							if(isBulletPrefabsPooled){
 								Transform pooledBullet = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
 								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
-							
 								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
-							
 								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
-							
 								PoolManager.Pools["Projectiles"].Spawn(pooledBullet, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
 							}else{
 								Instantiate(superShotgunBulletPrefab, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);

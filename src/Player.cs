@@ -1253,11 +1253,8 @@ private void FixedUpdate()
 				Transform superShotgunBullet = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name];
 				// The super shotgun adds pellets from all four side points.
 				PoolManager.Pools["Projectiles"].Spawn(superShotgunBullet, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
-
 				PoolManager.Pools["Projectiles"].Spawn(superShotgunBullet, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
-
 				PoolManager.Pools["Projectiles"].Spawn(superShotgunBullet, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
-
 				PoolManager.Pools["Projectiles"].Spawn(superShotgunBullet, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
         }     
 
